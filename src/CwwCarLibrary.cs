@@ -1,0 +1,7 @@
+public class CwwCarLibrary : UnityEngine.MonoBehaviour
+{
+	public UnityEngine.GameObject[] car;
+	public CwwCarLibrary()
+	{
+	}
+}

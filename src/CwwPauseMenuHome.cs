@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class CwwPauseMenuHome : CwwBtn0 {
+	public override void Activate () {
+		Shake();
+	}
+}
