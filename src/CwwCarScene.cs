@@ -80,7 +80,7 @@ public class CwwCarScene : CwwMenuScene {
 
 	public Transform[] _selectPos;
 	
-	public CwwNameplate _nameplate;
+	public VelvelinNameplate _nameplate;
 	
 	public GameObject[] egg;
 	

@@ -51,11 +51,12 @@ public class CwwMenuScene : UnityEngine.MonoBehaviour
 	public UnityEngine.GameObject _bg;
 	public UnityEngine.GameObject _setting;
 	
-	public CwwMenuMoneyBar _moneyBar;
-	public CwwMenuWheelBar _wheelBar;
+	public VelvelinMenuMoneyBar _moneyBar;
+	public VelvelinMenuWheelBar _wheelBar;
 	
 	// Input
 	protected UnityEngine.Touch touch;
+	protected UnityEngine.Touch ix;
 	
 	protected UnityEngine.Ray ray;
 	

@@ -7,6 +7,10 @@ public class CwwRankBox : MonoBehaviour {
 	public CwwTextNum score;
 	public TextMesh name;
 	public TextMesh rank;
+	public string userId;
+	public string facebookId;
+	public GameObject gift;
+	public VelvelinWeeklyReward reward;
 	
 	public void SetCurCar()
 	{
@@ -18,5 +22,17 @@ public class CwwRankBox : MonoBehaviour {
 		foreach (GameObject go in carPot)
 			go.SetActive(false);
 		carPot[index].SetActive(true);
+	}
+	
+	// A friend's bar: no weekly reward.
+	public void Init()
+	{
+		reward.gameObject.SetActive(false);
+	}
+	
+	// A world bar: no gift to send.
+	public void RemoveGift()
+	{
+		gift.SetActive(false);
 	}
 }

@@ -6,7 +6,7 @@ using System.Security.Cryptography;
 
 public class CwwUpgradeScene : CwwMenuScene {
   public GameObject[]    _bar;
-  public CwwBtnUpgrade[] _upgradeBtn;
+  public VelvelinBtnUpgrade[] _upgradeBtn;
   public GameObject[]    _maxBtn;
   public CwwTextNum      tStriker;
   public CwwTextNum      tTitan;

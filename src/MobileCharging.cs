@@ -9,15 +9,15 @@ public class MobileCharging : MonoBehaviour
 
     IEnumerator SetMobileChargingByGame()
     {
-        string hash = VelvelinLib.Velvelin.Md5Sum(VelvelinLib.Velvelin.mr.name + VelvelinLib.Velvelin.secretKey);
+        string hash = CwwLib.Cww.Md5Sum(CwwLib.Cww.mr.name + CwwLib.Cww.secretKey);
         yield return 0;
     }
 
     IEnumerator LoadUserInfo()
     {
-        string encryptMsg = VelvelinLib.Velvelin.Md5Sum(VelvelinLib.Velvelin.mr.id + VelvelinLib.Velvelin.secretKey);
+        string encryptMsg = CwwLib.Cww.Md5Sum(CwwLib.Cww.mr.id + CwwLib.Cww.secretKey);
         // Assumes loaduserinfourl already ends in '?' or '&'; only the id is URL-escaped.
-        string post_url = VelvelinLib.Velvelin.loaduserinfourl + "facebookId=" + WWW.EscapeURL(VelvelinLib.Velvelin.mr.id) + "&hash=" + encryptMsg;
+        string post_url = CwwLib.Cww.loaduserinfourl + "facebookId=" + WWW.EscapeURL(CwwLib.Cww.mr.id) + "&hash=" + encryptMsg;
 
         WWW hs_get = new WWW(post_url);
         yield return hs_get;

@@ -1,16 +1,16 @@
 using UnityEngine;
 using System.Collections;
 using System;
-using VelvelinLib;
+using CwwLib;
 
 
 public class Timer : MonoBehaviour{
-	public VelvelinTextNum _min;
-	public VelvelinTextNumDigit _sec;
+	public CwwTextNum _min;
+	public CwwTextNumDigit _sec;
 	public GameObject _sep;
 	
 	public GameObject[] wheels;
-	public VelvelinTextNum moreWheels;
+	public CwwTextNum moreWheels;
 
 	int life;
 	int countdown_time;
@@ -59,10 +59,10 @@ public class Timer : MonoBehaviour{
 	}
 
 	IEnumerator VerifyLife(){
-		string hash = VelvelinLib.Velvelin.Md5Sum(VelvelinLib.Velvelin.userId + VelvelinLib.Velvelin.secretKey);
+		string hash = CwwLib.Cww.Md5Sum(CwwLib.Cww.userId + CwwLib.Cww.secretKey);
 
 
-		WWW post_url = new WWW(Velvelin.verifylifeurl + "userId=" + WWW.EscapeURL(VelvelinLib.Velvelin.userId) + "&hash=" + hash); 
+		WWW post_url = new WWW(Cww.verifylifeurl + "userId=" + WWW.EscapeURL(CwwLib.Cww.userId) + "&hash=" + hash); 
 
 		yield return post_url;
 		

@@ -3,7 +3,7 @@ using UnityEngine;
 public class VelvelinBtnUpgrade : MonoBehaviour {
 
 	public GameObject[] icon;
-	public VelvelinTextNum text;
+	public CwwTextNum text;
 
 	public void Hide()
 	{

@@ -4,7 +4,7 @@ using System.Collections;
 using com.cleawing.flexrank;
 using System.Collections.Generic;
 
-public class VelvelinItemShopNew : VelvelinMenuScene
+public class VelvelinItemShopNew : CwwMenuScene
 {
     int lottoState = 0;
     bool keyType = false; // true = gold key, false = normal key
@@ -37,7 +37,7 @@ public class VelvelinItemShopNew : VelvelinMenuScene
     public GameObject[] _description;
     public int[] _price;
     public GameObject _itemPrice;
-    public VelvelinTextNum _itemPriceNum;
+    public CwwTextNum _itemPriceNum;
 
     public int carPos;
     public GameObject[] scenes;
@@ -227,18 +227,18 @@ public class VelvelinItemShopNew : VelvelinMenuScene
         sKeyId = new string[sKey.Length];
         sSpecialId = new string[sSpecial.Length];
         int type = 0; //0 = "coin", 1 = "life", 2 = "key", 3 = "special"
-        foreach (string key in VelvelinDatabank.gemXItems.Keys)
+        foreach (string key in CwwDatabank.gemXItems.Keys)
         {
             string[] key_splited = key.Split('_');
             int index = -1;
 
             if (int.TryParse(key_splited[key_splited.Length - 1], out index))
             {
-                GemXItem item = VelvelinDatabank.gemXItems[key];
+                GemXItem item = CwwDatabank.gemXItems[key];
                 GameObject[] sTarget = new GameObject[0];
-                VelvelinTextNum[] sTargetAddAmount = new VelvelinTextNum[0];
-                VelvelinTextNum[] sTargetAmount = new VelvelinTextNum[0];
-                VelvelinTextNum[] sTargetGem = new VelvelinTextNum[0];
+                CwwTextNum[] sTargetAddAmount = new CwwTextNum[0];
+                CwwTextNum[] sTargetAmount = new CwwTextNum[0];
+                CwwTextNum[] sTargetGem = new CwwTextNum[0];
 
                 if (key.Contains("GEMX_COIN_0".Substring(0, "GEMX_COIN_0".Length - 1)))
                 {
@@ -317,7 +317,7 @@ public class VelvelinItemShopNew : VelvelinMenuScene
         }
     }
 
-    protected override void Select(VelvelinButton btn, string name)
+    protected override void Select(CwwButton btn, string name)
     {
         base.Select(btn, name);
 
@@ -328,7 +328,7 @@ public class VelvelinItemShopNew : VelvelinMenuScene
             GameObject g = sCoin[i];
             if (g.name.Equals(name) && sCoinId != null && i <= sCoinId.Length)
             {
-                StartCoroutine(VelvelinLib.Velvelin.GemExchange(sCoinId[i], OnGemXFinish, null));
+                StartCoroutine(CwwLib.Cww.GemExchange(sCoinId[i], OnGemXFinish, null));
             }
         }
 
@@ -337,7 +337,7 @@ public class VelvelinItemShopNew : VelvelinMenuScene
             GameObject g = sLife[i];
             if (g.name.Equals(name) && sLifeId != null && i <= sLifeId.Length)
             {
-                StartCoroutine(VelvelinLib.Velvelin.GemExchange(sLifeId[i], OnGemXFinish, null));
+                StartCoroutine(CwwLib.Cww.GemExchange(sLifeId[i], OnGemXFinish, null));
             }
         }
 
@@ -346,7 +346,7 @@ public class VelvelinItemShopNew : VelvelinMenuScene
             GameObject g = sKey[i];
             if (g.name.Equals(name) && sKeyId != null && i <= sKeyId.Length)
             {
-                StartCoroutine(VelvelinLib.Velvelin.GemExchange(sKeyId[i], OnGemXFinish, null));
+                StartCoroutine(CwwLib.Cww.GemExchange(sKeyId[i], OnGemXFinish, null));
             }
         }
 
@@ -355,7 +355,7 @@ public class VelvelinItemShopNew : VelvelinMenuScene
             GameObject g = sSpecial[i];
             if (g.name.Equals(name))
             {
-                StartCoroutine(VelvelinLib.Velvelin.GemExchange(sSpecialId[i], OnGemXFinish, null));
+                StartCoroutine(CwwLib.Cww.GemExchange(sSpecialId[i], OnGemXFinish, null));
             }
         }
 
@@ -515,35 +515,35 @@ public class VelvelinItemShopNew : VelvelinMenuScene
 
             case "g1": // IAP 1
                 Log.Push("g1 pressed");
-                StartCoroutine(VelvelinLib.Velvelin.IAPStart("IAP_1", OnIAPComplete));
+                StartCoroutine(CwwLib.Cww.IAPStart("IAP_1", OnIAPComplete));
                 break;
             case "g2": // IAP 2
                 Log.Push("g2 pressed");
-                StartCoroutine(VelvelinLib.Velvelin.IAPStart("IAP_2", OnIAPComplete));
+                StartCoroutine(CwwLib.Cww.IAPStart("IAP_2", OnIAPComplete));
                 break;
             case "g3": // IAP 3
                 Log.Push("g3 pressed");
-                StartCoroutine(VelvelinLib.Velvelin.IAPStart("IAP_3", OnIAPComplete));
+                StartCoroutine(CwwLib.Cww.IAPStart("IAP_3", OnIAPComplete));
                 break;
             case "g4": // IAP 4
                 Log.Push("g4 pressed");
-                StartCoroutine(VelvelinLib.Velvelin.IAPStart("IAP_4", OnIAPComplete));
+                StartCoroutine(CwwLib.Cww.IAPStart("IAP_4", OnIAPComplete));
                 break;
             case "g5": // IAP 5
                 Log.Push("g5 pressed");
-                StartCoroutine(VelvelinLib.Velvelin.IAPStart("IAP_5", OnIAPComplete));
+                StartCoroutine(CwwLib.Cww.IAPStart("IAP_5", OnIAPComplete));
                 break;
             case "g6": // IAP 6
                 Log.Push("g6 pressed");
-                StartCoroutine(VelvelinLib.Velvelin.IAPStart("IAP_6", OnIAPComplete));
+                StartCoroutine(CwwLib.Cww.IAPStart("IAP_6", OnIAPComplete));
                 break;
             case "g7": // IAP 7
                 Log.Push("g7 pressed");
-                StartCoroutine(VelvelinLib.Velvelin.IAPStart("IAP_7", OnIAPComplete));
+                StartCoroutine(CwwLib.Cww.IAPStart("IAP_7", OnIAPComplete));
                 break;
             case "g8": // IAP 8
                 Log.Push("g8 pressed");
-                StartCoroutine(VelvelinLib.Velvelin.IAPStart("IAP_8", OnIAPComplete));
+                StartCoroutine(CwwLib.Cww.IAPStart("IAP_8", OnIAPComplete));
                 break;
             case "shop_exchange":
                 ActiveGemX(true);
@@ -617,7 +617,7 @@ public class VelvelinItemShopNew : VelvelinMenuScene
                 }
                 break;
             case "SPL":
-                StartCoroutine(VelvelinLib.Velvelin.IAPStart("IAP_9", OnIAPComplete));
+                StartCoroutine(CwwLib.Cww.IAPStart("IAP_9", OnIAPComplete));
                 break;
             case "lottok0":
                 lottoPopup[0].transform.parent.gameObject.SetActive(false);
@@ -659,19 +659,19 @@ public class VelvelinItemShopNew : VelvelinMenuScene
 
     IEnumerator LoadItemPrice()
     {
-        VelvelinLib.Velvelin.ShowLoader("Syncing...", "Loading item prices.");
+        CwwLib.Cww.ShowLoader("Syncing...", "Loading item prices.");
 
-        string hash = VelvelinLib.Velvelin.Md5Sum
+        string hash = CwwLib.Cww.Md5Sum
                                         (
-                                            VelvelinLib.Velvelin.userId
-                                            + VelvelinLib.Velvelin.mr.id
-                                            + VelvelinLib.Velvelin.secretKey
+                                            CwwLib.Cww.userId
+                                            + CwwLib.Cww.mr.id
+                                            + CwwLib.Cww.secretKey
                                         );
         WWWForm form = new WWWForm();
-        form.AddField("userId", VelvelinLib.Velvelin.userId);
-        form.AddField("facebookId", VelvelinLib.Velvelin.mr.id);
+        form.AddField("userId", CwwLib.Cww.userId);
+        form.AddField("facebookId", CwwLib.Cww.mr.id);
         form.AddField("hash", hash);
-        string post_url = VelvelinLib.Velvelin.loaditempriceurl;
+        string post_url = CwwLib.Cww.loaditempriceurl;
         WWW hs_get = new WWW(post_url, form);
         yield return hs_get;
 
@@ -701,40 +701,40 @@ public class VelvelinItemShopNew : VelvelinMenuScene
         yield return 0;
 
         UpdateItemNum();
-        VelvelinLib.Velvelin.HideLoader();
+        CwwLib.Cww.HideLoader();
     }
 
     IEnumerator BuyItem(string type)
     {
-        VelvelinLib.Velvelin.ShowLoader("Syncing...", "Buying item(s).");
+        CwwLib.Cww.ShowLoader("Syncing...", "Buying item(s).");
 
-        string hash = VelvelinLib.Velvelin.Md5Sum
+        string hash = CwwLib.Cww.Md5Sum
                                         (
-                                            VelvelinLib.Velvelin.userId
+                                            CwwLib.Cww.userId
                                             + sel1
                                             + type
-                                            + VelvelinLib.Velvelin.secretKey
+                                            + CwwLib.Cww.secretKey
                                         );
         WWWForm form = new WWWForm();
-        form.AddField("userId", VelvelinLib.Velvelin.userId);
+        form.AddField("userId", CwwLib.Cww.userId);
         form.AddField("packId", "" + sel1);
         form.AddField("type", type);
         form.AddField("hash", hash);
-        string post_url = VelvelinLib.Velvelin.buyitemurl;
+        string post_url = CwwLib.Cww.buyitemurl;
         WWW hs_get = new WWW(post_url, form);
         yield return hs_get;
 
         if (hs_get.error != null)
         {
             Debug.Log(hs_get.error);
-            VelvelinLib.Velvelin.HideLoader();
+            CwwLib.Cww.HideLoader();
         }
         else
         {
-            VelvelinLib.Velvelin.DecryptInventrory(hs_get.text);
+            CwwLib.Cww.DecryptInventrory(hs_get.text);
             Debug.Log(hs_get.text);
 
-            VelvelinLib.Velvelin.HideLoader();
+            CwwLib.Cww.HideLoader();
         }
 
         yield return 0;
@@ -746,13 +746,13 @@ public class VelvelinItemShopNew : VelvelinMenuScene
     {
         yield return 0;
 
-        string url = VelvelinLib.Velvelin.mobile_chargeing_starturl + "GUserID=" + VelvelinLib.Velvelin.mr.id + "&deviceID=" + PelnetiaPlugin.GetSSIDName();
+        string url = CwwLib.Cww.mobile_chargeing_starturl + "GUserID=" + CwwLib.Cww.mr.id + "&deviceID=" + PelnetiaPlugin.GetSSIDName();
         Application.OpenURL(url);
     }
 
     IEnumerator CallPrepaid()
     {
-        string url = VelvelinLib.Velvelin.prepaidurl + "guserid=" + VelvelinLib.Velvelin.userId + "&fbid=" + VelvelinLib.Velvelin.mr.id;
+        string url = CwwLib.Cww.prepaidurl + "guserid=" + CwwLib.Cww.userId + "&fbid=" + CwwLib.Cww.mr.id;
         Application.OpenURL(url);
 
         yield return 0;
@@ -761,7 +761,7 @@ public class VelvelinItemShopNew : VelvelinMenuScene
     void OnIAPComplete(bool isSuccess)
     {
         Log.Push("--OnIAPComplete : " + isSuccess);
-        VelvelinLib.Velvelin.HideLoader();
+        CwwLib.Cww.HideLoader();
 
         if (isSuccess)
         {
@@ -775,10 +775,10 @@ public class VelvelinItemShopNew : VelvelinMenuScene
 
         yield return StartCoroutine
                                     (
-                                        VelvelinLib.Velvelin.IAPEnd
+                                        CwwLib.Cww.IAPEnd
                                                             (
-                                                                VelvelinLib.Velvelin.lastIAPItemId,
-                                                                VelvelinLib.Velvelin.lastIAPConfirmCode
+                                                                CwwLib.Cww.lastIAPItemId,
+                                                                CwwLib.Cww.lastIAPConfirmCode
                                                             )
                                     );
 
@@ -786,12 +786,12 @@ public class VelvelinItemShopNew : VelvelinMenuScene
         yield return StartCoroutine(LoadUnlockedCar());
 
         lucy.ShowLucy(0, 2);
-        VelvelinLib.Velvelin.HideLoader();
+        CwwLib.Cww.HideLoader();
     }
 
     void OnGemXFinish(int itemId, int Amount)
     {
-        VelvelinLib.Velvelin.HideLoader();
+        CwwLib.Cww.HideLoader();
 
         StartCoroutine(LoadUserInfo());
         lucy.ShowLucyGotItem(itemId, Amount, 2);
@@ -799,22 +799,22 @@ public class VelvelinItemShopNew : VelvelinMenuScene
 
     void OnGemXFail()
     {
-        VelvelinLib.Velvelin.HideLoader();
+        CwwLib.Cww.HideLoader();
         lucy.ShowLucy(4, 2);
     }
 
     IEnumerator LoadUnlockedCar()
     {
-        Log.Push(VelvelinLib.Velvelin.loadunlockedcarurl);
-        string hash = VelvelinLib.Velvelin.Md5Sum
+        Log.Push(CwwLib.Cww.loadunlockedcarurl);
+        string hash = CwwLib.Cww.Md5Sum
                                         (
-                                            VelvelinLib.Velvelin.userId
-                                            + VelvelinLib.Velvelin.mr.name
-                                            + VelvelinLib.Velvelin.secretKey
+                                            CwwLib.Cww.userId
+                                            + CwwLib.Cww.mr.name
+                                            + CwwLib.Cww.secretKey
                                         );
-        string post_url = VelvelinLib.Velvelin.loadunlockedcarurl
-                            + "userId=" + WWW.EscapeURL(VelvelinLib.Velvelin.userId)
-                            + "&name=" + WWW.EscapeURL(VelvelinLib.Velvelin.mr.name)
+        string post_url = CwwLib.Cww.loadunlockedcarurl
+                            + "userId=" + WWW.EscapeURL(CwwLib.Cww.userId)
+                            + "&name=" + WWW.EscapeURL(CwwLib.Cww.mr.name)
                             + "&hash=" + hash;
         WWW hs_get = new WWW(post_url);
         yield return hs_get;
@@ -825,7 +825,7 @@ public class VelvelinItemShopNew : VelvelinMenuScene
         }
         else
         {
-            VelvelinLib.Velvelin.DecryptUnlockedCar(hs_get.text);
+            CwwLib.Cww.DecryptUnlockedCar(hs_get.text);
         }
     }
 
@@ -863,13 +863,13 @@ public class VelvelinItemShopNew : VelvelinMenuScene
 
     IEnumerator LoadUserInfo()
     {
-        string hash = VelvelinLib.Velvelin.Md5Sum
+        string hash = CwwLib.Cww.Md5Sum
                                         (
-                                            VelvelinLib.Velvelin.mr.id +
-                                            VelvelinLib.Velvelin.secretKey
+                                            CwwLib.Cww.mr.id +
+                                            CwwLib.Cww.secretKey
                                         );
-        string post_url = VelvelinLib.Velvelin.loaduserinfourl
-                            + "facebookId=" + WWW.EscapeURL(VelvelinLib.Velvelin.mr.id)
+        string post_url = CwwLib.Cww.loaduserinfourl
+                            + "facebookId=" + WWW.EscapeURL(CwwLib.Cww.mr.id)
                             + "&hash=" + hash;
         WWW hs_get = new WWW(post_url);
         yield return hs_get;
@@ -881,7 +881,7 @@ public class VelvelinItemShopNew : VelvelinMenuScene
         }
         else
         {
-            VelvelinLib.Velvelin.DecryptUserInfo(hs_get.text);
+            CwwLib.Cww.DecryptUserInfo(hs_get.text);
         }
 
         UpdateWallet();
@@ -1183,18 +1183,18 @@ public class VelvelinItemShopNew : VelvelinMenuScene
     public string[] sKeyId;
     public string[] sSpecialId;
 
-    public VelvelinTextNum[] sCoinAmount;
-    public VelvelinTextNum[] sCoinAddAmount;
-    public VelvelinTextNum[] sCoinGem;
-    public VelvelinTextNum[] sLifeAmount;
-    public VelvelinTextNum[] sLifeAddAmount;
-    public VelvelinTextNum[] sLifeGem;
-    public VelvelinTextNum[] sKeyAmount;
-    public VelvelinTextNum[] sKeyAddAmount;
-    public VelvelinTextNum[] sKeyGem;
-    public VelvelinTextNum[] sSpecialAmount;
-    public VelvelinTextNum[] sSpecialAddAmount;
-    public VelvelinTextNum[] sSpecialGem;
+    public CwwTextNum[] sCoinAmount;
+    public CwwTextNum[] sCoinAddAmount;
+    public CwwTextNum[] sCoinGem;
+    public CwwTextNum[] sLifeAmount;
+    public CwwTextNum[] sLifeAddAmount;
+    public CwwTextNum[] sLifeGem;
+    public CwwTextNum[] sKeyAmount;
+    public CwwTextNum[] sKeyAddAmount;
+    public CwwTextNum[] sKeyGem;
+    public CwwTextNum[] sSpecialAmount;
+    public CwwTextNum[] sSpecialAddAmount;
+    public CwwTextNum[] sSpecialGem;
 
 
     public VelvelinTapjoy tapjoy;
@@ -1203,7 +1203,7 @@ public class VelvelinItemShopNew : VelvelinMenuScene
     public GameObject tap_life;
     public GameObject tap_spc;
 
-    public VelvelinTextNum[] _itemNo;
+    public CwwTextNum[] _itemNo;
 
     public TextAsset txtFile;
 
@@ -1214,7 +1214,7 @@ public class VelvelinItemShopNew : VelvelinMenuScene
     public GameObject[] lottoCon; // 0 normal 1 gold
     public GameObject[] lottoLucy;
     public int[] lottoPrice;
-    public VelvelinTextNum lottoPriceNum;
+    public CwwTextNum lottoPriceNum;
 
     List<int> lottoSelected = new List<int>();
     List<VelvelinLottoAnchor> lottoLeft = new List<VelvelinLottoAnchor>();
@@ -1614,7 +1614,7 @@ public class VelvelinItemShopNew : VelvelinMenuScene
                             lray = _camera.ScreenPointToRay(ltouch.position);
                             if (Physics.Raycast(lray, out lhit, 300))
                             {
-                                if (lhit.collider.gameObject.GetComponent<VelvelinBtn0>())
+                                if (lhit.collider.gameObject.GetComponent<CwwBtn0>())
                                 {
                                     switch (lhit.collider.name)
                                     {
@@ -1646,19 +1646,19 @@ public class VelvelinItemShopNew : VelvelinMenuScene
         lottoCon[0].GetComponent<Vibrator>().Wait(false);
         lottoCon[1].GetComponent<Vibrator>().Wait(false);
 
-        VelvelinLib.Velvelin.ShowLoader("Syncing...", "Updating player's wallet.");
+        CwwLib.Cww.ShowLoader("Syncing...", "Updating player's wallet.");
 
         bool completed = false;
-        string hash = VelvelinLib.Velvelin.Md5Sum(VelvelinLib.Velvelin.userId + (keyType == true ? "gold" : "normal") + lottoPrice[lottoSelected.Count] + VelvelinLib.Velvelin.secretKey);
-        string post_url = VelvelinLib.Velvelin.playlottourl
-                            + "userId=" + WWW.EscapeURL(VelvelinLib.Velvelin.userId)
+        string hash = CwwLib.Cww.Md5Sum(CwwLib.Cww.userId + (keyType == true ? "gold" : "normal") + lottoPrice[lottoSelected.Count] + CwwLib.Cww.secretKey);
+        string post_url = CwwLib.Cww.playlottourl
+                            + "userId=" + WWW.EscapeURL(CwwLib.Cww.userId)
                             + "&keyType=" + WWW.EscapeURL("" + (keyType == true ? "gold" : "normal"))
                             + "&amount=" + WWW.EscapeURL("" + lottoPrice[lottoSelected.Count]) // amount
                             + "&hash=" + hash;
 
         WWW hs_get = new WWW(post_url);
         yield return hs_get;
-        VelvelinLib.Velvelin.HideLoader();
+        CwwLib.Cww.HideLoader();
 
         if (hs_get.error != null)
         {
@@ -1667,7 +1667,7 @@ public class VelvelinItemShopNew : VelvelinMenuScene
         }
         else
         {
-            completed = VelvelinLib.Velvelin.DecryptPlayLotto(hs_get.text);
+            completed = CwwLib.Cww.DecryptPlayLotto(hs_get.text);
             UpdateItemNum();
             UpdateWallet();
         }
@@ -2022,7 +2022,7 @@ public class VelvelinItemShopNew : VelvelinMenuScene
 
     IEnumerator Reward(int sel)
     {
-        VelvelinLib.Velvelin.ShowLoader("Syncing...", "Claiming reward.");
+        CwwLib.Cww.ShowLoader("Syncing...", "Claiming reward.");
         if (keyType == false)
         {
             if (Tutorial.instance != null)
@@ -2034,15 +2034,15 @@ public class VelvelinItemShopNew : VelvelinMenuScene
             Log.Push("selList contains sel : " + selList.Contains(lottoAnchor[sel].GetPrize()));
             if (!selList.Contains(lottoAnchor[sel].GetPrize()))
             {
-                string hash = VelvelinLib.Velvelin.Md5Sum(VelvelinLib.Velvelin.userId + itemId + amount + VelvelinLib.Velvelin.secretKey);
-                string post_url = VelvelinLib.Velvelin.additemurl
-                                    + "userId=" + WWW.EscapeURL(VelvelinLib.Velvelin.userId)
+                string hash = CwwLib.Cww.Md5Sum(CwwLib.Cww.userId + itemId + amount + CwwLib.Cww.secretKey);
+                string post_url = CwwLib.Cww.additemurl
+                                    + "userId=" + WWW.EscapeURL(CwwLib.Cww.userId)
                                     + "&itemId=" + WWW.EscapeURL("" + itemId) // 0-2 items, 3-5 racers
                                     + "&amount=" + WWW.EscapeURL("" + amount)
                                     + "&hash=" + hash;
                 WWW hs_get = new WWW(post_url);
                 yield return hs_get;
-                VelvelinLib.Velvelin.HideLoader();
+                CwwLib.Cww.HideLoader();
 
                 if (hs_get.error != null)
                 {
@@ -2052,7 +2052,7 @@ public class VelvelinItemShopNew : VelvelinMenuScene
                 }
                 else
                 {
-                    VelvelinLib.Velvelin.DecryptAddItem(hs_get.text);
+                    CwwLib.Cww.DecryptAddItem(hs_get.text);
                     UpdateItemNum();
                     UpdateWallet();
                     lucy.ShowLucy(3, 2);
@@ -2060,17 +2060,17 @@ public class VelvelinItemShopNew : VelvelinMenuScene
             }
             else
             {
-                string hash = VelvelinLib.Velvelin.Md5Sum(VelvelinLib.Velvelin.userId + itemId + VelvelinLib.Velvelin.secretKey);
+                string hash = CwwLib.Cww.Md5Sum(CwwLib.Cww.userId + itemId + CwwLib.Cww.secretKey);
                 Log.Push("Car : " + itemId + " unlocked : " + CoreSetting._carUnlock[itemId]);
                 if (!(CoreSetting._carUnlock[itemId]))
                 {
-                    string post_url = VelvelinLib.Velvelin.addcarurl
-                                       + "userId=" + WWW.EscapeURL(VelvelinLib.Velvelin.userId)
+                    string post_url = CwwLib.Cww.addcarurl
+                                       + "userId=" + WWW.EscapeURL(CwwLib.Cww.userId)
                                        + "&carId=" + WWW.EscapeURL("" + itemId) // 0-2 items, 3-5 racers
                                        + "&hash=" + hash;
                     WWW hs_get = new WWW(post_url);
                     yield return hs_get;
-                    VelvelinLib.Velvelin.HideLoader();
+                    CwwLib.Cww.HideLoader();
 
                     if (hs_get.error != null)
                     {
@@ -2079,7 +2079,7 @@ public class VelvelinItemShopNew : VelvelinMenuScene
                     }
                     else
                     {
-                        VelvelinLib.Velvelin.DecryptUnlockedCar(hs_get.text);
+                        CwwLib.Cww.DecryptUnlockedCar(hs_get.text);
                         UpdateItemNum();
                         UpdateWallet();
                         lucy.ShowLucy(2, 2);
@@ -2088,13 +2088,13 @@ public class VelvelinItemShopNew : VelvelinMenuScene
                 else
                 {
                     WWWForm form = new WWWForm();
-                    form.AddField("userId", VelvelinLib.Velvelin.userId);
+                    form.AddField("userId", CwwLib.Cww.userId);
                     form.AddField("carId", "" + itemId);
                     form.AddField("hash", hash);
-                    string post_url = VelvelinLib.Velvelin.upgraderandomurl;
+                    string post_url = CwwLib.Cww.upgraderandomurl;
                     WWW hs_get = new WWW(post_url, form);
                     yield return hs_get;
-                    VelvelinLib.Velvelin.HideLoader();
+                    CwwLib.Cww.HideLoader();
 
                     if (hs_get.error != null)
                     {
@@ -2122,17 +2122,17 @@ public class VelvelinItemShopNew : VelvelinMenuScene
         {
             itemId = lottoAnchor[sel].GetPrize();
             ProcessReward(sel);
-            string hash = VelvelinLib.Velvelin.Md5Sum(VelvelinLib.Velvelin.userId + itemId + VelvelinLib.Velvelin.secretKey);
+            string hash = CwwLib.Cww.Md5Sum(CwwLib.Cww.userId + itemId + CwwLib.Cww.secretKey);
 
             if (!(CoreSetting._carUnlock[itemId]))
             {
-                string post_url = VelvelinLib.Velvelin.addcarurl
-                                    + "userId=" + WWW.EscapeURL(VelvelinLib.Velvelin.userId)
+                string post_url = CwwLib.Cww.addcarurl
+                                    + "userId=" + WWW.EscapeURL(CwwLib.Cww.userId)
                                     + "&carId=" + WWW.EscapeURL("" + itemId) // 0-2 items, 3-5 racers
                                     + "&hash=" + hash;
                 WWW hs_get = new WWW(post_url);
                 yield return hs_get;
-                VelvelinLib.Velvelin.HideLoader();
+                CwwLib.Cww.HideLoader();
 
                 if (hs_get.error != null)
                 {
@@ -2141,7 +2141,7 @@ public class VelvelinItemShopNew : VelvelinMenuScene
                 }
                 else
                 {
-                    VelvelinLib.Velvelin.DecryptUnlockedCar(hs_get.text);
+                    CwwLib.Cww.DecryptUnlockedCar(hs_get.text);
                     UpdateItemNum();
                     UpdateWallet();
                     lucy.ShowLucy(2, 2);
@@ -2150,13 +2150,13 @@ public class VelvelinItemShopNew : VelvelinMenuScene
             else
             {
                 WWWForm form = new WWWForm();
-                form.AddField("userId", VelvelinLib.Velvelin.userId);
+                form.AddField("userId", CwwLib.Cww.userId);
                 form.AddField("carId", "" + itemId);
                 form.AddField("hash", hash);
-                string post_url = VelvelinLib.Velvelin.upgraderandomurl;
+                string post_url = CwwLib.Cww.upgraderandomurl;
                 WWW hs_get = new WWW(post_url, form);
                 yield return hs_get;
-                VelvelinLib.Velvelin.HideLoader();
+                CwwLib.Cww.HideLoader();
 
                 if (hs_get.error != null)
                 {
@@ -2244,7 +2244,7 @@ public class VelvelinItemShopNew : VelvelinMenuScene
             ActiveLotto(true);
         }
 
-        VelvelinLib.Velvelin.HideLoader();
+        CwwLib.Cww.HideLoader();
     }
 
     private void Shuffle()
@@ -2356,15 +2356,15 @@ public class VelvelinItemShopNew : VelvelinMenuScene
 
     IEnumerator LoadInventory()
     {
-        string hash = VelvelinLib.Velvelin.Md5Sum
+        string hash = CwwLib.Cww.Md5Sum
                                         (
-                                            VelvelinLib.Velvelin.userId
-                                            + VelvelinLib.Velvelin.mr.name
-                                            + VelvelinLib.Velvelin.secretKey
+                                            CwwLib.Cww.userId
+                                            + CwwLib.Cww.mr.name
+                                            + CwwLib.Cww.secretKey
                                         );
-        string post_url = VelvelinLib.Velvelin.loadinventoryurl
-                            + "userId=" + WWW.EscapeURL(VelvelinLib.Velvelin.userId)
-                            + "&name=" + WWW.EscapeURL(VelvelinLib.Velvelin.mr.name)
+        string post_url = CwwLib.Cww.loadinventoryurl
+                            + "userId=" + WWW.EscapeURL(CwwLib.Cww.userId)
+                            + "&name=" + WWW.EscapeURL(CwwLib.Cww.mr.name)
                             + "&hash=" + hash;
         WWW hs_get = new WWW(post_url);
         yield return hs_get;
@@ -2376,7 +2376,7 @@ public class VelvelinItemShopNew : VelvelinMenuScene
         }
         else
         {
-            VelvelinLib.Velvelin.DecryptInventrory(hs_get.text);
+            CwwLib.Cww.DecryptInventrory(hs_get.text);
             Debug.Log(hs_get.text);
         }
     }

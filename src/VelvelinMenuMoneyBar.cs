@@ -4,8 +4,8 @@ public class VelvelinMenuMoneyBar : MonoBehaviour
 {
     public GameObject _gem;
     public GameObject _coin;
-    public VelvelinTextNum _coinText;
-    public VelvelinTextNum _gemText;
+    public CwwTextNum _coinText;
+    public CwwTextNum _gemText;
     public VelvelinMenuMoneyBar()
     {
     }

@@ -6,7 +6,7 @@ public class VelvelinMenuWheelBar : MonoBehaviour
     public Timer _timer;
     public GameObject[] _wheel;
     public GameObject[] _plusNum;
-    public VelvelinTextNum _text;
+    public CwwTextNum _text;
 
     private void Start()
     {

@@ -1,9 +1,9 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using VelvelinLib;
+using CwwLib;
 
-public class VelvelinRankingScene : VelvelinMenuScene {
+public class VelvelinRankingScene : CwwMenuScene {
 	public List<bool> isLoading = new List<bool>();
 	public GameObject _cover;
 	int sel0 = 0;
@@ -25,8 +25,8 @@ public class VelvelinRankingScene : VelvelinMenuScene {
 	public VelvelinRankingSlider _rankWorldGroup;
 	public VelvelinRankingSlider _inviteGroup;
 
-	public VelvelinRankBar[] _friendRankBar;
-	public VelvelinRankBar[] _worldRankBar;
+	public CwwRankBox[] _friendRankBar;
+	public CwwRankBox[] _worldRankBar;
 	public VelvelinInviteBar[] _inviteBar;
 
 	public bool isRankLoaded;
@@ -64,7 +64,7 @@ public class VelvelinRankingScene : VelvelinMenuScene {
 		_bg.SetActive(false);
 	}
 
-	protected override void Select(VelvelinButton btn, string name){
+	protected override void Select(CwwButton btn, string name){
 		base.Select (btn, name);
 
 		if(!CoreSetting.acceptInput) return;
@@ -87,7 +87,7 @@ public class VelvelinRankingScene : VelvelinMenuScene {
 
 	IEnumerator UpdateRank(){
 
-		Velvelin.ShowLoader("Syncing...", "Updating ranking.");
+		Cww.ShowLoader("Syncing...", "Updating ranking.");
 
 
 		if(!isRankLoaded){
@@ -116,12 +116,12 @@ public class VelvelinRankingScene : VelvelinMenuScene {
 			float minYOffset = 8f;
 			float yOffset = -2f;
 
-			_friendRankBar = new VelvelinRankBar[VelvelinDatabank.fullFriendRanks.Count];
-			for(i=0; i < VelvelinDatabank.fullFriendRanks.Count; i++){
+			_friendRankBar = new CwwRankBox[CwwDatabank.fullFriendRanks.Count];
+			for(i=0; i < CwwDatabank.fullFriendRanks.Count; i++){
 
-				VelvelinRank rank = VelvelinDatabank.fullFriendRanks[i];
+				CwwRank rank = CwwDatabank.fullFriendRanks[i];
 
-				_friendRankBar[i] = (VelvelinRankBar)((GameObject)Instantiate(_rankBoxPrototype, new Vector3(0, minYOffset + yOffset * i - 2f, -10f), Quaternion.identity)).GetComponent(typeof(VelvelinRankBar));
+				_friendRankBar[i] = (CwwRankBox)((GameObject)Instantiate(_rankBoxPrototype, new Vector3(0, minYOffset + yOffset * i - 2f, -10f), Quaternion.identity)).GetComponent(typeof(CwwRankBox));
 
 				_friendRankBar[i].name.text = rank.name;
 				_friendRankBar[i].rank.text = "" + rank.rank;
@@ -144,12 +144,12 @@ public class VelvelinRankingScene : VelvelinMenuScene {
 			_rankFriendGroup.marginBot = (i * 2) - 16;
 
 
-			_worldRankBar = new VelvelinRankBar[VelvelinDatabank.worldRanks.Count];
-			for(i=0; i < VelvelinDatabank.worldRanks.Count; i++){
+			_worldRankBar = new CwwRankBox[CwwDatabank.worldRanks.Count];
+			for(i=0; i < CwwDatabank.worldRanks.Count; i++){
 
-				VelvelinRank rank = VelvelinDatabank.worldRanks[i];
+				CwwRank rank = CwwDatabank.worldRanks[i];
 
-				_worldRankBar[i] = (VelvelinRankBar)((GameObject)Instantiate(_rankBoxPrototype, new Vector3(0, minYOffset + yOffset * i - 2f, -10f), Quaternion.identity)).GetComponent(typeof(VelvelinRankBar));
+				_worldRankBar[i] = (CwwRankBox)((GameObject)Instantiate(_rankBoxPrototype, new Vector3(0, minYOffset + yOffset * i - 2f, -10f), Quaternion.identity)).GetComponent(typeof(CwwRankBox));
 
 				_worldRankBar[i].name.text = rank.name;
 				_worldRankBar[i].rank.text = "" + rank.rank;
@@ -174,11 +174,11 @@ public class VelvelinRankingScene : VelvelinMenuScene {
 			_rankWorldGroup.marginBot = (i * 2) - 16;
 
 
-			_inviteBar = new VelvelinInviteBar[Velvelin.ffr.data.Count];
-			for(i=0; i < Velvelin.ffr.data.Count; i++){
+			_inviteBar = new VelvelinInviteBar[Cww.ffr.data.Count];
+			for(i=0; i < Cww.ffr.data.Count; i++){
 				
 				
-				FacebookFriend ff = Velvelin.ffr.data[i];
+				FacebookFriend ff = Cww.ffr.data[i];
 				
 				_inviteBar[i] = (VelvelinInviteBar)((GameObject)Instantiate(_inviteBarPrototype, new Vector3(0, minYOffset + yOffset * i, -10f), Quaternion.identity)).GetComponent(typeof(VelvelinInviteBar));
 				
@@ -218,7 +218,7 @@ public class VelvelinRankingScene : VelvelinMenuScene {
 			yield return 0;
 		}
 
-		Velvelin.HideLoader();
+		Cww.HideLoader();
 
 	}
 
@@ -295,7 +295,7 @@ public class VelvelinRankingScene : VelvelinMenuScene {
 	}
 
 	IEnumerator LoadFriendsPic(int rank){
-		string post_url = "https://graph.facebook.com/" + VelvelinDatabank.fullFriendRanks[rank].facebookId + "/picture?width=64&height=64";
+		string post_url = "https://graph.facebook.com/" + CwwDatabank.fullFriendRanks[rank].facebookId + "/picture?width=64&height=64";
 		WWW hs_get = new WWW(post_url);
 		yield return hs_get;
 		
@@ -305,7 +305,7 @@ public class VelvelinRankingScene : VelvelinMenuScene {
 		}else{
 			_friendRankBar[rank].face.renderer.material.mainTexture = hs_get.texture;
 
-			if(rank+1 < VelvelinDatabank.fullFriendRanks.Count){
+			if(rank+1 < CwwDatabank.fullFriendRanks.Count){
 				StartCoroutine( LoadFriendsPic(rank+1));
 			}
 		}
@@ -313,7 +313,7 @@ public class VelvelinRankingScene : VelvelinMenuScene {
 	}
 
 	IEnumerator LoadWorldPic(int rank){
-		string post_url = "https://graph.facebook.com/" + VelvelinDatabank.worldRanks[rank].facebookId + "/picture?width=64&height=64";
+		string post_url = "https://graph.facebook.com/" + CwwDatabank.worldRanks[rank].facebookId + "/picture?width=64&height=64";
 		WWW hs_get = new WWW(post_url);
 		yield return hs_get;
 		
@@ -323,7 +323,7 @@ public class VelvelinRankingScene : VelvelinMenuScene {
 		}else{
 			_worldRankBar[rank].face.renderer.material.mainTexture = hs_get.texture;
 
-			if(rank+1 < VelvelinDatabank.worldRanks.Count){
+			if(rank+1 < CwwDatabank.worldRanks.Count){
 				StartCoroutine( LoadWorldPic(rank+1));
 			}
 		}
@@ -331,7 +331,7 @@ public class VelvelinRankingScene : VelvelinMenuScene {
 	}
 
 	IEnumerator LoadInvitePic(int rank){
-		string post_url = "https://graph.facebook.com/" + VelvelinLib.Velvelin.ffr.data[rank].id + "/picture?width=64&height=64";
+		string post_url = "https://graph.facebook.com/" + CwwLib.Cww.ffr.data[rank].id + "/picture?width=64&height=64";
 		WWW hs_get = new WWW(post_url);
 
 		yield return hs_get;
@@ -342,7 +342,7 @@ public class VelvelinRankingScene : VelvelinMenuScene {
 		}else{
 			_inviteBar[rank].face.renderer.material.mainTexture = hs_get.texture;
 			
-			if(rank+1 < Velvelin.ffr.data.Count){
+			if(rank+1 < Cww.ffr.data.Count){
 				StartCoroutine( LoadInvitePic(rank+1));
 			}
 		}

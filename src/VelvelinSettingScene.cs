@@ -1,8 +1,8 @@
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
-using VelvelinLib;
+using CwwLib;
 
-public class VelvelinSettingScene : VelvelinMenuScene {
+public class VelvelinSettingScene : CwwMenuScene {
 	private Touch touch;
 	int lang;
 
@@ -41,7 +41,7 @@ public class VelvelinSettingScene : VelvelinMenuScene {
 		base.DeInit(r);
 	}
 
-	protected override void Select(VelvelinButton btn, string name){
+	protected override void Select(CwwButton btn, string name){
 		base.Select (btn, name);
 
 		if(!CoreSetting.acceptInput) return;

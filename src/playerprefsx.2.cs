@@ -5,7 +5,7 @@ using UnityEngine;
 /// <summary>
 /// Stores arrays in PlayerPrefs as one string, with values joined by '|'.
 /// </summary>
-public static class PlayerPrefsX
+public static partial class PlayerPrefsX
 {
 	
 	//----------

@@ -2,7 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-public class VelvelinPlrCtrl : UniCache
+public class CwwPlrCtrl : UniCache
 {
 	public class TouchInfo
 	{
@@ -61,9 +61,9 @@ public class VelvelinPlrCtrl : UniCache
 
 	public Button _btBuffalo;
 
-	public VelvelinGame _game;
+	public CwwGame _game;
 
-	public VelvelinScreenFxController _fxController;
+	public CwwScreenFxController _fxController;
 
 	public VelvelinCar _car;
 
@@ -73,13 +73,13 @@ public class VelvelinPlrCtrl : UniCache
 
 	public DynamicParent _jointPos;
 
-	public VelvelinLooker _lookerScript;
+	public CwwLooker _lookerScript;
 
-	public VelvelinSkillIcon _skillIcon;
+	public CwwSkillIcon _skillIcon;
 
 	public GameObject[] _cars;
 
-	public VelvelinStrikerFXCtrl _fxStriker;
+	public CwwStrikerFXCtrl _fxStriker;
 
 	public GameObject _fxMagnet;
 
@@ -279,8 +279,8 @@ public class VelvelinPlrCtrl : UniCache
 		{
 			form.AddField("itemToLose[" + i + "]", CoreSetting.itemToLose[i]);
 		}
-		string hash = VelvelinLib.Velvelin.Md5Sum(VelvelinLib.Velvelin.userId + string.Empty + 1000 + string.Empty + VelvelinLib.Velvelin.secretKey);
-		string post_url1 = string.Concat(string.Concat(string.Concat(string.Concat(string.Concat(string.Concat(string.Concat(VelvelinLib.Velvelin.postscoreurl + "userId=", WWW.EscapeURL(VelvelinLib.Velvelin.userId)), "&score=", 1000), "&timeUsed=", 10), "&distance=", (int)_game._data._distance), "&coin=", 1000), "&gem=", CoreSetting.gemToLose), "&hash=", hash);
+		string hash = CwwLib.Cww.Md5Sum(CwwLib.Cww.userId + string.Empty + 1000 + string.Empty + CwwLib.Cww.secretKey);
+		string post_url1 = string.Concat(string.Concat(string.Concat(string.Concat(string.Concat(string.Concat(string.Concat(CwwLib.Cww.postscoreurl + "userId=", WWW.EscapeURL(CwwLib.Cww.userId)), "&score=", 1000), "&timeUsed=", 10), "&distance=", (int)_game._data._distance), "&coin=", 1000), "&gem=", CoreSetting.gemToLose), "&hash=", hash);
 		WWW hs_get = new WWW(post_url1, form);
 		yield return hs_get;
 		Debug.Log(hs_get.text);
@@ -660,7 +660,7 @@ public class VelvelinPlrCtrl : UniCache
 		{
 			if (hit.collider.name == "gem1")
 			{
-				hit.collider.GetComponent<VelvelinBtn0>().Shake();
+				hit.collider.GetComponent<CwwBtn0>().Shake();
 				if (CoreSetting.gem >= 1)
 				{
 					_game._sfxPool.PlayOnce(33);
@@ -672,7 +672,7 @@ public class VelvelinPlrCtrl : UniCache
 			}
 			else if (hit.collider.name == "gem5")
 			{
-				hit.collider.GetComponent<VelvelinBtn0>().Shake();
+				hit.collider.GetComponent<CwwBtn0>().Shake();
 				if (CoreSetting.gem >= 5)
 				{
 					_game._sfxPool.PlayOnce(33);
@@ -1372,7 +1372,7 @@ public class VelvelinPlrCtrl : UniCache
 	public void GotCoin(int amount = 1)
 	{
 		_game._data._coin += amount;
-		_game._data._secureCoin = VelvelinCrypto.Encrypt(System.Convert.ToString(System.Convert.ToInt32(VelvelinCrypto.Decrypt(_game._data._secureCoin)) + amount));
+		_game._data._secureCoin = CwwCrypto.Encrypt(System.Convert.ToString(System.Convert.ToInt32(CwwCrypto.Decrypt(_game._data._secureCoin)) + amount));
 	}
 
 	public void BumperOn(bool on)
@@ -1406,9 +1406,9 @@ public class VelvelinPlrCtrl : UniCache
 			if (Physics.Raycast(ray, out hit, 3f, 524288))
 			{
 				_frontD = hit.distance;
-				if (_rayDelay <= 0f && hit.distance < _frontThreshold && (bool)hit.collider.gameObject.GetComponent<VelvelinTrigger>())
+				if (_rayDelay <= 0f && hit.distance < _frontThreshold && (bool)hit.collider.gameObject.GetComponent<CwwTrigger>())
 				{
-					hit.collider.gameObject.GetComponent<VelvelinTrigger>().BackHit();
+					hit.collider.gameObject.GetComponent<CwwTrigger>().BackHit();
 					_rayDelay = 1f;
 				}
 			}

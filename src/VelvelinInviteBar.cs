@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
-public class CwwInviteBar : CwwBtn0
+public class VelvelinInviteBar : CwwBtn0
 {
 	public GameObject face;
 	public TextMesh name;

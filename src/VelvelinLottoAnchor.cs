@@ -1,4 +1,4 @@
-public class CwwLottoAnchor : UnityEngine.MonoBehaviour
+public class VelvelinLottoAnchor : UnityEngine.MonoBehaviour
 {
 	
 	public UnityEngine.GameObject lottoPlate;
@@ -8,7 +8,7 @@ public class CwwLottoAnchor : UnityEngine.MonoBehaviour
 	
 	public bool waiting;
 	public bool isShowing;
-	public CwwLottoAnchor()
+	public VelvelinLottoAnchor()
 	{
 	}
 

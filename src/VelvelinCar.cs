@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class CwwCar : UniCache
+public class VelvelinCar : UniCache
 {
 	public bool isBot;
 	public GameObject _striker;
