@@ -111,6 +111,21 @@ public static class CoreSetting {
 	}
 
 	public static void Load(){
+		curCar = PlayerPrefs.GetInt("curCar");
+		_carUnlock = PlayerPrefsX.GetBoolArray("_carUnlock");
+
+		life = PlayerPrefs.GetInt("wheel");
+		coin = PlayerPrefs.GetInt("coin");
+		gem = PlayerPrefs.GetInt("gem");
+
+		item = PlayerPrefsX.GetIntArray("item");
+		itemLv = PlayerPrefsX.GetIntArray("itemLv");
+		itemUpgPrice = PlayerPrefsX.GetIntArray("itemUpgPrice");
+
+		upgradeLvPow = PlayerPrefsX.GetIntArray("upgradeLvPow");
+		upgradeLvSpeed = PlayerPrefsX.GetIntArray("upgradeLvSpeed");
+		upgradeLvFuel = PlayerPrefsX.GetIntArray("upgradeLvFuel");
+		upgradeLvControl = PlayerPrefsX.GetIntArray("upgradeLvControl");
 		for(int i=0;i<4;i++){
 		}
 	}

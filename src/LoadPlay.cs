@@ -142,6 +142,6 @@ public class LoadPlay : MonoBehaviour {
 			if(facebookId != Cww.mr.id)
 				CwwDatabank.friend.Add(new FriendObject(facebookId,name,followers,jumps,distance));
 		}
-		CwwDatabank.friend.OrderBy( FriendObject => FriendObject.distance).ToList();
+		CwwDatabank.friend = CwwDatabank.friend.OrderBy( FriendObject => FriendObject.distance).ToList();
 	}
 }
