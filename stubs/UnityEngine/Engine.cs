@@ -58,7 +58,9 @@ namespace UnityEngine
             nextTouches = new Touch[0];
             Behaviour[] snap = behaviours.ToArray();
             foreach (Behaviour b in snap) if (b.onEnabled && !b.started) { b.started = true; b.DoStart(); }
-            foreach (Behaviour b in snap) if (b.onEnabled && b.started) b.DoUpdate();
+            // A behaviour enabled during this frame's Updates gets its own from the next frame on.
+            Behaviour[] running = System.Array.FindAll(snap, b => b.onEnabled && b.started);
+            foreach (Behaviour b in running) if (b.onEnabled) b.DoUpdate();
             foreach (Coroutine c in coroutines.ToArray()) if (!c.done && c.Ready()) c.Step();
             coroutines.RemoveAll(c => c.done);
             RunInvokes();
