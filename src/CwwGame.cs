@@ -107,6 +107,7 @@ public class CwwGame : MonoBehaviour {
 		StartCoroutine("StartGoldSpawner");
 		StartCoroutine("StartTurboSpawner");
 		StartCoroutine("StartFriendSpawner");
+		StartCoroutine("StartEnemySpawner");
 		
 	}
 	
