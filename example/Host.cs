@@ -29,8 +29,10 @@ public class Host
 		Engine.LoadFirstScene();
 	}
 
+	// The game quits: Unity writes PlayerPrefs to disk then.
 	public void Stop()
 	{
+		PlayerPrefs.Save();
 		Server.Stop();
 	}
 

@@ -35,9 +35,11 @@ public static class CoreSetting {
 	public static int[] Resolution = new int[2];
 
 	/// <summary>
-	/// Stores width at index 0 and height at index 1, as they are at the time of the call.
+	/// Stores width at index 0 and height at index 1, as they are at the first call, before any
+	/// graphics level has lowered them.
 	/// </summary>
 	public static void CatchNativeResolution(){
+		if(Resolution[0] > 0) return;
 		Resolution[0] = Screen.width;
 		Resolution[1] = Screen.height;
 	}

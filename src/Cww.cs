@@ -146,7 +146,7 @@ public static class Cww {
 			Debug.Log(hs_get.error);
 		} else {
 			bool done = false;
-			Facebook.instance.postImage(hs_get.bytes, mr.name + " is playing CAR WOW, the most fantasy racing game you ever seen!!!", delegate(string error, object result) {
+			Facebook.instance.postImage(hs_get.bytes, mr.name + " is racing!", delegate(string error, object result) {
 				if (error != null) Debug.Log(error);
 				shared = error == null;
 				done = true;

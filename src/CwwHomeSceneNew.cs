@@ -210,6 +210,7 @@ public CwwRankBox[]   _friendRankBar;
       Log.Push("Daily : "+hs_get.text);
       DecryptDaily( hs_get.text);
       UpdateDaily();
+      StartCoroutine( UpdateWallet()); // the server gave the day's reward
     }
     yield return 0;
   }

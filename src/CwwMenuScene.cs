@@ -67,6 +67,9 @@ public class CwwMenuScene : UnityEngine.MonoBehaviour
 
 	public virtual void Init(int r)
 	{
+		// What the last screen got from the server is kept, so that the CoreSetting.Load of Home,
+		// Ranking and Upgrade reads it back instead of the values saved at boot.
+		CoreSetting.Save();
 		waiting = false;
 		_bg.SetActive(true);
 		gameObject.SetActive(true);
