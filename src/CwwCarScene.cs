@@ -675,7 +675,9 @@ public class CwwCarScene : CwwMenuScene {
         form.AddField("hash", hash);
 
         WWW post_url = new WWW(CwwLib.Cww.loadcarpricesurl, form);
+        waiting = true;
         yield return post_url;
+        waiting = false;
 		
 		carUpgradePrices = new List<CarUpgradePriceObject>();
 		
@@ -927,7 +929,7 @@ public class CwwCarScene : CwwMenuScene {
 				_upgradeBtn[j].SetActive(true);
 				_upgradeBtnGem[j].SetActive(false);
 				_upgradePriceText[j].gameObject.SetActive(true);
-				price = CwwDatabank.carUpgradePrice[CoreSetting.curCar][CoreSetting.upgradeLvPow[CoreSetting.curCar]];
+				price = carUpgradePrices[CoreSetting.curCar].priceCoin[CoreSetting.upgradeLvPow[CoreSetting.curCar]];
 			}
 			else
 			{
@@ -935,7 +937,7 @@ public class CwwCarScene : CwwMenuScene {
 				_upgradeBtn[j].SetActive(false);
 				_upgradeBtnGem[j].SetActive(true);
 				_upgradePriceText[j].gameObject.SetActive(true);
-				price = CwwDatabank.carUpgradePrice[CoreSetting.curCar][CoreSetting.upgradeLvPow[CoreSetting.curCar] + 9];
+				price = carUpgradePrices[CoreSetting.curCar].priceGem[CoreSetting.upgradeLvPow[CoreSetting.curCar]];
 			}
 			
 			_upgradePriceText[j].SetNum(price);
@@ -959,7 +961,7 @@ public class CwwCarScene : CwwMenuScene {
 				_upgradeBtn[j].SetActive(true);
 				_upgradeBtnGem[j].SetActive(false);
 				_upgradePriceText[j].gameObject.SetActive(true);
-				price = CwwDatabank.carUpgradePrice[CoreSetting.curCar][CoreSetting.upgradeLvSpeed[CoreSetting.curCar]];
+				price = carUpgradePrices[CoreSetting.curCar].priceCoin[CoreSetting.upgradeLvSpeed[CoreSetting.curCar]];
 			}
 			else
 			{
@@ -967,7 +969,7 @@ public class CwwCarScene : CwwMenuScene {
 				_upgradeBtn[j].SetActive(false);
 				_upgradeBtnGem[j].SetActive(true);
 				_upgradePriceText[j].gameObject.SetActive(true);
-				price = CwwDatabank.carUpgradePrice[CoreSetting.curCar][CoreSetting.upgradeLvSpeed[CoreSetting.curCar] + 9];
+				price = carUpgradePrices[CoreSetting.curCar].priceGem[CoreSetting.upgradeLvSpeed[CoreSetting.curCar]];
 			}
 			
 			_upgradePriceText[j].SetNum(price);
@@ -991,7 +993,7 @@ public class CwwCarScene : CwwMenuScene {
 				_upgradeBtn[j].SetActive(true);
 				_upgradeBtnGem[j].SetActive(false);
 				_upgradePriceText[j].gameObject.SetActive(true);
-				price = CwwDatabank.carUpgradePrice[CoreSetting.curCar][CoreSetting.upgradeLvFuel[CoreSetting.curCar]];
+				price = carUpgradePrices[CoreSetting.curCar].priceCoin[CoreSetting.upgradeLvFuel[CoreSetting.curCar]];
 			}
 			else
 			{
@@ -999,7 +1001,7 @@ public class CwwCarScene : CwwMenuScene {
 				_upgradeBtn[j].SetActive(false);
 				_upgradeBtnGem[j].SetActive(true);
 				_upgradePriceText[j].gameObject.SetActive(true);
-				price = CwwDatabank.carUpgradePrice[CoreSetting.curCar][CoreSetting.upgradeLvFuel[CoreSetting.curCar] + 9];
+				price = carUpgradePrices[CoreSetting.curCar].priceGem[CoreSetting.upgradeLvFuel[CoreSetting.curCar]];
 			}
 			
 			_upgradePriceText[j].SetNum(price);
@@ -1023,7 +1025,7 @@ public class CwwCarScene : CwwMenuScene {
 				_upgradeBtn[j].SetActive(true);
 				_upgradeBtnGem[j].SetActive(false);
 				_upgradePriceText[j].gameObject.SetActive(true);
-				price = CwwDatabank.carUpgradePrice[CoreSetting.curCar][CoreSetting.upgradeLvControl[CoreSetting.curCar]];
+				price = carUpgradePrices[CoreSetting.curCar].priceCoin[CoreSetting.upgradeLvControl[CoreSetting.curCar]];
 			}
 			else
 			{
@@ -1031,7 +1033,7 @@ public class CwwCarScene : CwwMenuScene {
 				_upgradeBtn[j].SetActive(false);
 				_upgradeBtnGem[j].SetActive(true);
 				_upgradePriceText[j].gameObject.SetActive(true);
-				price = CwwDatabank.carUpgradePrice[CoreSetting.curCar][CoreSetting.upgradeLvControl[CoreSetting.curCar] + 9];
+				price = carUpgradePrices[CoreSetting.curCar].priceGem[CoreSetting.upgradeLvControl[CoreSetting.curCar]];
 			}
 			
 			_upgradePriceText[j].SetNum(price);
