@@ -328,7 +328,7 @@ public class VelvelinItemShopNew : CwwMenuScene
             GameObject g = sCoin[i];
             if (g.name.Equals(name) && sCoinId != null && i <= sCoinId.Length)
             {
-                StartCoroutine(CwwLib.Cww.GemExchange(sCoinId[i], OnGemXFinish, null));
+                StartCoroutine(CwwLib.Cww.GemExchange(sCoinId[i], OnGemXFinish, OnGemXFail));
             }
         }
 
@@ -337,7 +337,7 @@ public class VelvelinItemShopNew : CwwMenuScene
             GameObject g = sLife[i];
             if (g.name.Equals(name) && sLifeId != null && i <= sLifeId.Length)
             {
-                StartCoroutine(CwwLib.Cww.GemExchange(sLifeId[i], OnGemXFinish, null));
+                StartCoroutine(CwwLib.Cww.GemExchange(sLifeId[i], OnGemXFinish, OnGemXFail));
             }
         }
 
@@ -346,7 +346,7 @@ public class VelvelinItemShopNew : CwwMenuScene
             GameObject g = sKey[i];
             if (g.name.Equals(name) && sKeyId != null && i <= sKeyId.Length)
             {
-                StartCoroutine(CwwLib.Cww.GemExchange(sKeyId[i], OnGemXFinish, null));
+                StartCoroutine(CwwLib.Cww.GemExchange(sKeyId[i], OnGemXFinish, OnGemXFail));
             }
         }
 
@@ -355,7 +355,7 @@ public class VelvelinItemShopNew : CwwMenuScene
             GameObject g = sSpecial[i];
             if (g.name.Equals(name))
             {
-                StartCoroutine(CwwLib.Cww.GemExchange(sSpecialId[i], OnGemXFinish, null));
+                StartCoroutine(CwwLib.Cww.GemExchange(sSpecialId[i], OnGemXFinish, OnGemXFail));
             }
         }
 
@@ -2285,6 +2285,11 @@ public class VelvelinItemShopNew : CwwMenuScene
             sumWeight = 0;
             for (int i = 0; i < lottoWeight.Length; i++)
             {
+                if (i == 11)
+                {
+                    i++;
+                }
+
                 sumWeight = sumWeight + lottoWeight[i];
             }
 
