@@ -24,10 +24,10 @@ public class CwwRankBox : MonoBehaviour {
 		carPot[index].SetActive(true);
 	}
 	
-	// A friend's bar: no weekly reward.
+	// A friend's bar, its rank set: the weekly reward for that rank.
 	public void Init()
 	{
-		reward.gameObject.SetActive(false);
+		reward.Init(System.Convert.ToInt32(rank.text) - 1);
 	}
 	
 	// A world bar: no gift to send.

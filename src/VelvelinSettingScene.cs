@@ -9,7 +9,8 @@ public class VelvelinSettingScene : CwwMenuScene {
 	public GameObject[] _langBtn;
 	public GameObject[] _graph;
 
-	int gSel = 3;
+	// The level picked is the one saved: a pick is in CoreSetting.graphicsLv before SaveLocal, and DeInit keeps it.
+	int gSel { get { return CoreSetting.graphicsLv; } set { CoreSetting.graphicsLv = value; } }
 
 	public override void Init(int r){
 		logEvent = LogEvent.HomeStart.ToString();

@@ -88,6 +88,7 @@ namespace UnityEngine
             nextTouches = new Touch[0];
             Input.touches = nextTouches;
             Time.Reset();
+            Screen.SetResolution(720, 1280, true);
             Application.loadedLevel = -1;
             Application.loadedLevelName = "";
             ExceptionCount = 0;

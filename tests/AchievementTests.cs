@@ -1,0 +1,54 @@
+using UnityEngine;
+using Xunit;
+
+// Achievements and distance rewards: a bar whose progress reached its threshold claims its reward once.
+public class AchievementTests
+{
+	// Achievement 2 (coins in a race) at 150 of 100; distance 1000 of 2000 for reward 1, of 5000 for reward 2 (a car).
+	const string Data = "player 1000 Player ac=0,150 total=";
+
+	[Fact]
+	public void TouchingAReachedBarClaimsItsRewardOnce()
+	{
+		using (Sitting s = new Sitting(Data + "5000\n"))
+		{
+			s.LogIn();
+			s.Run("tap 5-btnAchieve", "wait 1");
+			int coin = s.Me.coin;
+			Assert.Null(Sitting.Find("Achievement/aBar1/check"));
+			s.Run("tap ac1", "wait 1", "tap ac29", "wait 1");
+			Assert.Equal(coin + 500, s.Me.coin);
+			Assert.True(s.Me.cars[8] && CoreSetting._carUnlock[8]);
+			Assert.Equal("" + s.Me.coin, Shown(Sitting.Find("MoneyBar").GetComponent<VelvelinMenuMoneyBar>()._coinText));
+			Assert.NotNull(Sitting.Find("Achievement/aBar1/check"));
+			Assert.NotNull(Sitting.Find("Achievement/aBar29/check"));
+			s.Run("tap ac1", "wait 1");
+			Assert.Equal(coin + 500, s.Me.coin);
+		}
+	}
+
+	[Fact]
+	public void TouchingABarBelowItsThresholdGivesNothing()
+	{
+		using (Sitting s = new Sitting(Data + "1000\n"))
+		{
+			s.LogIn();
+			s.Run("tap 5-btnAchieve", "wait 1");
+			int coin = s.Me.coin;
+			s.Run("tap ac2", "wait 1", "tap ac28", "wait 1");
+			Assert.Equal(coin, s.Me.coin);
+			Assert.Equal(0, s.Me.acClaimed[2] + s.Me.duClaimed[0]);
+			Assert.Null(Sitting.Find("Achievement/aBar28/check"));
+		}
+	}
+
+	// What a number widget shows, from its highest digit down.
+	static string Shown(CwwTextNum n)
+	{
+		string s = "";
+		for (int i = n._num.Length - 1; i >= 0; i--)
+			for (int k = 0; k < 10; k++)
+				if (n._num[i].num[k].activeSelf || n._num[i].gnum[k].activeSelf) s += k;
+		return s;
+	}
+}
