@@ -47,6 +47,14 @@ public class Sitting : IDisposable
 		Assert.Equal("NewMenu", Application.loadedLevelName);
 	}
 
+	// Frames until the condition holds, for at most that many seconds (a busy machine answers slower).
+	public bool Until(Func<bool> condition, float seconds = 10)
+	{
+		float end = Time.realtimeSinceStartup + seconds;
+		while (!condition() && Time.realtimeSinceStartup < end) Host.Frame();
+		return condition();
+	}
+
 	public static GameObject Find(string path)
 	{
 		return GameObject.Find(path);

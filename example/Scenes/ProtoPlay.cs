@@ -142,7 +142,9 @@ public static class ProtoPlay
 		player._fxForceShield = Kit.Make("fxForceShield", player);
 		// The near-miss sensor, wider than the car.
 		Trigger(Kit.Make("fondue", player), new Vector3(4, 1, 4));
-		player._frontThreshold = 1.5f;
+		// LookAhead's reach (from the car's centre); below the body's half length, so that it backs up the
+		// body's trigger rather than hitting the same enemy again on the same frame.
+		player._frontThreshold = 1f;
 		return player;
 	}
 
@@ -195,9 +197,9 @@ public static class ProtoPlay
 		CwwBtnPause pause = Kit.Share(Kit.Attach<CwwBtnPause>(Kit.Tappable("btnPause", hud)));
 		player._btPause = pause;
 		player._hidableUI = Kit.Make("Skills", hud);
-		player._btTurbo = Kit.Attach<CwwBtnTurbo>(TappableAt("btnTurbo", player._hidableUI, 0.85f, 0.35f));
-		player._btForce = Kit.Attach<CwwBtnForce>(TappableAt("btnForce", player._hidableUI, 0.85f, 0.25f));
-		player._btBuffalo = Kit.Attach<CwwBtnBuffalo>(TappableAt("btnBuffalo", player._hidableUI, 0.85f, 0.15f));
+		player._btTurbo = Kit.Attach<CwwBtnTurbo>(TappableAt("btnTurbo", player._hidableUI.transform, 0.85f, 0.35f));
+		player._btForce = Kit.Attach<CwwBtnForce>(TappableAt("btnForce", player._hidableUI.transform, 0.85f, 0.25f));
+		player._btBuffalo = Kit.Attach<CwwBtnBuffalo>(TappableAt("btnBuffalo", player._hidableUI.transform, 0.85f, 0.15f));
 
 		CwwPlayUIController ui = Kit.Share(Kit.Add<CwwPlayUIController>("PlayUI", hud));
 		ui.loader = Kit.Make("Loader", hud);
@@ -227,10 +229,10 @@ public static class ProtoPlay
 		Kit.Share(Kit.Add<CwwRedFlash>("redFlash", hud)).gameObject.AddComponent<Renderer>();
 
 		player._refuel0 = Kit.Make("refuel0", hud);
-		ButtonAt("gem1", player._refuel0, 0.35f, 0.5f);
+		ButtonAt("gem1", player._refuel0.transform, 0.35f, 0.5f);
 		player._refuel0.SetActive(false);
 		player._refuel1 = Kit.Make("refuel1", hud);
-		ButtonAt("gem5", player._refuel1, 0.65f, 0.5f);
+		ButtonAt("gem5", player._refuel1.transform, 0.65f, 0.5f);
 		player._refuel1.SetActive(false);
 
 		CwwPauseMenu menu = Kit.Add<CwwPauseMenu>("PauseMenu", hud);
@@ -252,8 +254,7 @@ public static class ProtoPlay
 	{
 		for (int i = 0; i < 8; i++)
 		{
-			CwwEnemy0 enemy = Kit.Add<CwwEnemy0>("Enemy0_" + i, pool);
-			enemy.tag = "Enemy0";
+			CwwEnemy0 enemy = Member<CwwEnemy0>("Enemy0", i, pool);
 			Animation anim = enemy.gameObject.AddComponent<Animation>();
 			foreach (string clip in new[] { "Idle", "MidLeft", "MidRight", "Hit" }) anim.AddClip(clip, 1f);
 			CwwTrigger mesh = Kit.Add<CwwTrigger>("mesh", enemy);
@@ -265,8 +266,8 @@ public static class ProtoPlay
 		for (int i = 0; i < 3; i++)
 		{
 			CwwItemBox box = Member<CwwItemBox>("ItemBox", i, pool);
-			// It floats 2 up: tall enough to reach the car.
-			Trigger(box, new Vector3(1.5f, 3, 1.5f));
+			// It floats 2 up: a box around it reaching down to the car.
+			Trigger(box, new Vector3(1.5f, 3, 1.5f)).center = Vector3.zero;
 			box._action = new[] { "Striker", "Magnet", "Hiding", "Invisible", "Bumper" };
 			box._count = new int[5];
 			box._chance = new[] { 0.45f, 0.08f, 0.15f, 0.25f, 0.07f };
@@ -279,6 +280,7 @@ public static class ProtoPlay
 		}
 		foreach (string emote in new[] { "EmtAiya", "EmtWow", "EmtWow1", "EmtYoo" })
 			for (int i = 0; i < 2; i++) Member<CwwEmt>(emote, i, pool);
+		// Active at load: each pad's own Start turns it off until the turbo spawner places it.
 		pool.Turbo = new GameObject[3];
 		for (int i = 0; i < pool.Turbo.Length; i++)
 		{
@@ -290,7 +292,7 @@ public static class ProtoPlay
 
 	static T Member<T>(string tag, int i, CwwPool pool) where T : Component
 	{
-		T c = Kit.Add<T>(tag + i, pool);
+		T c = Kit.Add<T>(tag + "_" + i, pool);
 		c.tag = tag;
 		return c;
 	}
@@ -345,20 +347,19 @@ public static class ProtoPlay
 	}
 
 	// A trigger box (Unity's BoxCollider with isTrigger) on the object, its centre half its height up.
-	static void Trigger(Component c, Vector3 size) { Trigger(c.gameObject, size); }
+	static Collider Trigger(Component c, Vector3 size) { return Trigger(c.gameObject, size); }
 
-	static void Trigger(GameObject go, Vector3 size)
+	static Collider Trigger(GameObject go, Vector3 size)
 	{
 		Collider col = go.AddComponent<Collider>();
 		col.isTrigger = true;
 		col.size = size;
 		col.center = new Vector3(0, size.y / 2, 0);
+		return col;
 	}
 
 	// An object with placeholder clips of those names (for GameObject fields the scripts animate).
-	static GameObject Animated(string name, Component parent, params string[] clips) { return Animated(name, parent.transform, clips); }
-
-	static GameObject Animated(string name, Transform parent, params string[] clips)
+	static GameObject Animated(string name, Component parent, params string[] clips)
 	{
 		GameObject go = Kit.Make(name, parent);
 		Animation anim = go.AddComponent<Animation>();
@@ -368,15 +369,15 @@ public static class ProtoPlay
 
 	// A tappable at a point of the GUI camera's view given as fractions of the screen (0, 0 the bottom
 	// left), rather than in the next cell of Kit's grid.
-	static GameObject TappableAt(string name, Object parent, float x, float y)
+	static GameObject TappableAt(string name, Component parent, float x, float y)
 	{
-		GameObject go = parent is GameObject ? Kit.Tappable(name, (GameObject)parent) : Kit.Tappable(name, (Component)parent);
+		GameObject go = Kit.Tappable(name, parent);
 		float h = gui.orthographicSize * 2, w = h * Screen.width / Screen.height;
 		go.transform.position = gui.transform.TransformPoint(new Vector3((x - 0.5f) * w, (y - 0.5f) * h, 5));
 		return go;
 	}
 
-	static GameObject ButtonAt(string name, Object parent, float x, float y)
+	static GameObject ButtonAt(string name, Component parent, float x, float y)
 	{
 		GameObject go = TappableAt(name, parent, x, y);
 		Kit.Attach<CwwBtn0>(go);
