@@ -47,7 +47,7 @@ public class CwwGuage : MonoBehaviour {
 
 	private void Calculate () {
 		if( pCt == 0 ) {
-			if( _game._data._distance > _zoneLenght[ pCt ]*100 ) {
+			if( _game._data._distance > pass1 ) {
 				pass0 += (_zoneLenght[ pCt ]*100);
 				pCt++;
 				pass1 = pass0 + _zoneLenght[ pCt ]*100;

@@ -100,7 +100,6 @@ public class CwwItemBox : CwwItem {
 	
 	void OnTriggerEnter (Collider c) {
 		if (c.gameObject.tag == "Player") {
-			_game.itemC++;
 			ActivateOn(_game._player);
 			_pool.Create("SfxHitItemBox", Vector3.zero);
 			_pool.Absorb(gameObject);
