@@ -351,6 +351,7 @@ public class CwwPlrCtrl : UniCache
 		{
 			SetState("Turbo" + CoreSetting.preStriker);
 		}
+		SetHidableUIActive(true);
 		state = State.Normal;
 		ChangeState();
 	}
@@ -673,7 +674,7 @@ public class CwwPlrCtrl : UniCache
 			else if (hit.collider.name == "gem5")
 			{
 				hit.collider.GetComponent<CwwBtn0>().Shake();
-				if (CoreSetting.gem >= 5)
+				if (CoreSetting.gem - CoreSetting.gemToLose >= 5)
 				{
 					_game._sfxPool.PlayOnce(33);
 					_game._data._fuel += 12f;
@@ -689,6 +690,7 @@ public class CwwPlrCtrl : UniCache
 	private IEnumerator Dying()
 	{
 		_game._sfxPool.PlayOnce(13);
+		SetHidableUIActive(false);
 		float deadTreshold = 1f;
 		float time = 3f;
 		switch (dyCount)
@@ -774,6 +776,7 @@ public class CwwPlrCtrl : UniCache
 		if (state != State.Dead)
 		{
 			alive = true;
+			SetHidableUIActive(true);
 			_game._data._fuel += 10f;
 		}
 		ChangeState();
@@ -1433,7 +1436,18 @@ public class CwwPlrCtrl : UniCache
 			{
 				_btPause.Activate();
 			}
+			ButtonHandler(touch, _btTurbo);
+			ButtonHandler(touch, _btForce);
+			ButtonHandler(touch, _btBuffalo);
 			break;
+		}
+	}
+
+	private void ButtonHandler(Touch touch, Button bt)
+	{
+		if (bt._isActive && bt._delay <= 0f && TouchHit(touch, bt._AABB))
+		{
+			bt.Activate();
 		}
 	}
 
