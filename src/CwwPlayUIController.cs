@@ -54,6 +54,7 @@ public class CwwPlayUIController : MonoBehaviour {
 	IEnumerator Dead () {
 		float time = 0;
 		ShowResult();
+		_game.RefreshAchievement();
 		_game.CheckAchievementUnlock();
 		while( state == State.Dead ) {
 			time += Time.deltaTime;
@@ -117,7 +118,6 @@ public class CwwPlayUIController : MonoBehaviour {
 
 	IEnumerator PostScore () {
 		Log.Push("PostScore");
-		_game.RefreshAchievement();
 		CwwLib.Cww.ShowLoader("Syncing...", "Updating player's progress.");
 		Log.Push("A");
 		WWWForm form = new WWWForm();
