@@ -58,6 +58,7 @@ public static class ProtoPlay
 		lines._spawner1 = Kit.Make("_spawner1", lines);
 		lines._spawner1.transform.position = new Vector3(7, 0, Ahead);
 		Sounds(prefabs);
+		Behaviours(player);
 		Kit.Finish();
 	}
 
@@ -382,5 +383,30 @@ public static class ProtoPlay
 		GameObject go = TappableAt(name, parent, x, y);
 		Kit.Attach<CwwBtn0>(go);
 		return go;
+	}
+
+	// Small behaviours that no script names: a sound whose pitch follows the time scale (with the pooled
+	// player that nothing starts), a turning follower of the car's joint kept above the road, a follower
+	// of whichever of the car's two forms is shown, a notice facing the camera that hides after 3 s, and
+	// one hidden at start.
+	static void Behaviours(CwwPlrCtrl player)
+	{
+		GameObject sound = Kit.Make("Sound");
+		sound.AddComponent<AudioSource>();
+		Kit.Attach<SoundScale>(sound);
+		Kit.Attach<AudioCtrl>(sound);
+		ClampY follower = Kit.Add<ClampY>("follower");
+		follower._target = player._jointPos.gameObject;
+		Kit.Attach<ClampY0>(follower.gameObject)._target = follower._target;
+		Kit.Attach<CwwRotor>(follower.gameObject).speed = new Vector3(0, 90, 0);
+		Kit.Attach<CwwMover>(follower.gameObject);
+		VelvelinCar car = player._cars[0].GetComponent<VelvelinCar>();
+		DynamicParents form = Kit.Add<DynamicParents>("form", car);
+		form._parent = new[] { car._jointCar, car._jointBot };
+		form._targetScale = car.gameObject;
+		GameObject notice = Kit.Make("notice");
+		Kit.Attach<Lookat>(notice);
+		Kit.Attach<DisableAfter>(notice);
+		Kit.Attach<DisableOnStart>(Kit.Make("hidden"));
 	}
 }

@@ -38,6 +38,12 @@ public static class Scenes
 		CwwLogin login = Kit.Add<CwwLogin>("Login");
 		login.btnFace = Kit.Button("btnFace", login);
 		login.btnTap = Kit.Button("btnTap", login);
+		// Beside the sign-in, what the first scene starts: the frame rate, the intro movie, the ad and
+		// analytics plug-ins.
+		Kit.Attach<AppControl>(login.gameObject);
+		Kit.Attach<PlayMovie>(login.gameObject);
+		Kit.Attach<PelnetiaChartboost>(login.gameObject);
+		Kit.Attach<PelnetiaTest>(login.gameObject);
 		Kit.Finish();
 	}
 
@@ -57,11 +63,18 @@ public static class Scenes
 		Kit.Finish();
 	}
 
-	// The storage plug-in's test scene that its TestLoading loads.
+	// The storage plug-in's test scene and its samples. TestLoading loads this scene again after 0.3 s and
+	// comes through the load, so the scene it loads holds no second one.
 	static void Example()
 	{
 		Kit.Begin();
 		Kit.Add<TestCoroutines>("Coroutines");
+		GameObject scaled = Kit.Make("ScaleObject");
+		Kit.Attach<UniqueIdentifier>(scaled);
+		Kit.Attach<ScaleObject>(scaled);
+		GameObject kept = GameObject.Find("TestLoading");
+		if (kept == null) Kit.Add<TestLoading>("TestLoading");
+		else Kit.Roots.Add(kept.transform);
 		Kit.Finish();
 	}
 }
