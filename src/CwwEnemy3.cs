@@ -100,7 +100,7 @@ public class CwwEnemy3 : UniCache
                 {
                     Die();
                 }
-                else if (_player._bumperCount > 0)
+                else if (_player._buffaloCount > 0)
                 {
                     BumperHit();
                 }

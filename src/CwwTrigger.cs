@@ -198,6 +198,7 @@ public class CwwTrigger : UniCache
         if (_emtDelay <= 0 && _nearlyHit)
         {
             _emtDelay = 0.2f;
+            _nearlyHit = false;
             _game._comboSys.Up();
 
             int sel = UnityEngine.Random.Range(0, 3);
@@ -217,6 +218,7 @@ public class CwwTrigger : UniCache
         {
             tmpss = PoolManager.Pools["fxPool"].Spawn(_game._fx.hit[UnityEngine.Random.Range(0, _game._fx.hit.Length)].transform);
             tmpss.position = _game._fx.fxPos.position;
+            PoolManager.Pools["fxPool"].Despawn(tmpss, 1f);
             if (_player._buffaloCount > 0)
             {
                 if (_buffaloDelay <= 0f)
