@@ -139,9 +139,8 @@ public class HomeTests
 			Assert.Equal(3, Active(timer.wheels));
 			Assert.Equal("0", Shown.Number(timer._min));
 			Assert.InRange(int.Parse(Digits(timer._sec)), 1, 2);
-			s.Run("wait 3");
+			Assert.True(s.Until(() => Active(timer.wheels) == 4, 6));
 			Assert.Equal(4, s.Me.life);
-			Assert.Equal(4, Active(timer.wheels));
 			Assert.Equal("4", Shown.Number(timer._min));
 		}
 	}

@@ -29,15 +29,27 @@ public class Sitting : IDisposable
 			File.WriteAllText(data, serverData);
 		}
 		Environment.SetEnvironmentVariable("CWW_SERVER_DATA", data);
+		// The same traffic, deals and prizes in every run.
+		UnityEngine.Random.seed = 1;
 		Host.Start();
 	}
 
 	// The signed-in account's state on the server.
 	public Player Me { get { return Host.Server.Get("1000"); } }
 
+	// Each command, then frames until no request waits for the server's answer (a busy machine answers slower).
 	public void Run(params string[] commands)
 	{
-		foreach (string c in commands) Host.Run(c);
+		foreach (string c in commands)
+		{
+			Host.Run(c);
+			float end = Time.realtimeSinceStartup + 10;
+			while (WWW.Pending > 0 && Time.realtimeSinceStartup < end)
+			{
+				Host.Frame();
+				if (WWW.Pending == 0) Host.Frame();
+			}
+		}
 	}
 
 	// From the login screen to the menu's home screen.

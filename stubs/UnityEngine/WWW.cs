@@ -24,6 +24,7 @@ namespace UnityEngine
     public class WWW
     {
         static readonly HttpClient client = new HttpClient(new HttpClientHandler { UseProxy = false });
+        static int inFlight;
         volatile bool done;
         byte[] body;
         string err;
@@ -41,8 +42,14 @@ namespace UnityEngine
             else if (!(uri.IsLoopback || IPAddress.TryParse(uri.Host.Trim('[', ']'), out ip) && IPAddress.IsLoopback(ip)))
                 Finish(null, "Could not resolve host: " + uri.Host);
             else
+            {
+                System.Threading.Interlocked.Increment(ref inFlight);
                 Task.Run(() => Fetch(uri, form));
+            }
         }
+
+        /// <summary>Host only: requests sent and not answered yet.</summary>
+        public static int Pending { get { return inFlight; } }
 
         async Task Fetch(Uri uri, WWWForm form)
         {
@@ -57,6 +64,10 @@ namespace UnityEngine
             {
                 while (e.InnerException != null) e = e.InnerException;
                 Finish(null, e.Message);
+            }
+            finally
+            {
+                System.Threading.Interlocked.Decrement(ref inFlight);
             }
         }
 
