@@ -140,6 +140,7 @@ public class HomeTests
 			Assert.Equal("0", Shown.Number(timer._min));
 			Assert.InRange(int.Parse(Digits(timer._sec)), 1, 2);
 			Assert.True(s.Until(() => Active(timer.wheels) == 4, 6));
+			s.Run("wait 0.2");
 			Assert.Equal(4, s.Me.life);
 			Assert.Equal("4", Shown.Number(timer._min));
 		}
