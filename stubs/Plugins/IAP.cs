@@ -1,4 +1,4 @@
-// Stands in for the in-app billing plug-in (IAP.init and the purchase that Velvelin.IAPStart asks
+// Stands in for the in-app billing plug-in (IAP.init and the purchase that CwwLib.Cww.IAPStart asks
 // for). There is no store here: a purchase answers unpaid. Only a test may make it go through, by
 // setting IAP.TestPurchasesPaid itself.
 using System;
