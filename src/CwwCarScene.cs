@@ -6,7 +6,6 @@ using System.Security.Cryptography;
 
 using System.Xml.Serialization;
 
-using CarWow;
 
 
 public class CwwCarScene : CwwMenuScene {

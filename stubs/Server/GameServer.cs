@@ -38,9 +38,7 @@ namespace GameServerStub
 	{
 		public const string Version = "1";
 
-		// Added to the real clock; tests move time on with it (lives, daily reward).
-		public TimeSpan clockOffset;
-		public DateTime Now { get { return DateTime.UtcNow + clockOffset; } }
+		public DateTime Now { get { return DateTime.UtcNow; } }
 
 		public string Host { get; private set; }
 

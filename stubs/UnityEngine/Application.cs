@@ -7,13 +7,12 @@ using System.Text;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
+    public enum RuntimePlatform { WindowsEditor = 7, Android = 11 }
     public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
-        public float progress { get { return isDone ? 1 : 0; } }
     }
 
     public static class Application
@@ -42,7 +41,6 @@ namespace UnityEngine
     {
         static string Text(object message) { return message == null ? "Null" : message.ToString(); }
         public static void Log(object message) { Console.WriteLine(Text(message)); }
-        public static void LogWarning(object message) { Console.WriteLine("Warning: " + Text(message)); }
         public static void LogError(object message) { Console.WriteLine("Error: " + Text(message)); }
     }
 
@@ -122,7 +120,5 @@ namespace UnityEngine
         public static void SetFloat(string key, float value) { All[key] = value; }
         public static void SetString(string key, string value) { All[key] = value ?? ""; }
         public static bool HasKey(string key) { return All.ContainsKey(key); }
-        public static void DeleteKey(string key) { All.Remove(key); }
-        public static void DeleteAll() { All.Clear(); }
     }
 }

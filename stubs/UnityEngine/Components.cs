@@ -11,7 +11,6 @@ namespace UnityEngine
         public float length { get; internal set; }
         public float speed { get; set; } = 1;
         public float time { get; set; }
-        public float normalizedTime { get { return length > 0 ? time / length : 0; } set { time = value * length; } }
         internal bool playing;
     }
 
@@ -29,7 +28,6 @@ namespace UnityEngine
         }
 
         public AnimationState this[string name] { get { return states.Find(s => s.name == name); } }
-        public bool isPlaying { get { return states.Exists(s => s.playing); } }
         public bool IsPlaying(string name) { var s = this[name]; return s != null && s.playing; }
 
         public bool Play() { return states.Count > 0 && Play(states[0].name); }

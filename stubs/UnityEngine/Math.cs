@@ -32,7 +32,6 @@ namespace UnityEngine
         public static Vector3 up { get { return new Vector3(0, 1, 0); } }
         public static Vector3 down { get { return new Vector3(0, -1, 0); } }
         public static Vector3 right { get { return new Vector3(1, 0, 0); } }
-        public static Vector3 left { get { return new Vector3(-1, 0, 0); } }
         public static Vector3 forward { get { return new Vector3(0, 0, 1); } }
         public static Vector3 back { get { return new Vector3(0, 0, -1); } }
 
@@ -202,7 +201,6 @@ namespace UnityEngine
         static System.Random rng = new System.Random();
 
         public static int seed { set { rng = new System.Random(value); } }
-        public static float value { get { return (float)rng.NextDouble(); } }
         // Unity: the int form excludes max, the float form includes it.
         public static int Range(int min, int max) { return max > min ? rng.Next(min, max) : min; }
         public static float Range(float min, float max) { return min + (float)rng.NextDouble() * (max - min); }

@@ -14,7 +14,6 @@ namespace UnityEngine
         public Vector3 localPosition { get { return lp; } set { lp = value; } }
         public Quaternion localRotation { get { return lr; } set { lr = value; } }
         public Vector3 localScale { get { return ls; } set { ls = value; } }
-        public Vector3 localEulerAngles { get { return lr.eulerAngles; } set { lr = Quaternion.Euler(value); } }
 
         public Vector3 position
         {
@@ -95,7 +94,6 @@ namespace UnityEngine
             return list;
         }
 
-        public void Translate(Vector3 translation) { position += rotation * translation; }
         public void Rotate(Vector3 eulerAngles) { lr = lr * Quaternion.Euler(eulerAngles); }
 
         public void RotateAround(Vector3 point, Vector3 axis, float angle)
