@@ -20,7 +20,7 @@ public class CwwRefuel : MonoBehaviour {
             // ends at 100, not 105.
             _game._data._fuel = Mathf.Clamp(_game._data._fuel, 0, _game._maxMileage);
 
-            _game._data._fever++;
+            _game._fever++;
         }
     }
 }

@@ -115,6 +115,8 @@ public class RaceTests
 			Func<bool> refuelled = () => { bool up = game._data._fuel > fuel + 1; fuel = game._data._fuel; return up; };
 			Assert.True(Drive(s, p, () => 0, refuelled, 15));
 			Assert.True(game._data._distance < game._zoneLength[0] * 100);
+			// The pad counts in the game's own pickup count, not in the zone count that starts Fever.
+			Assert.Equal(0, game._data._fever);
 
 			int coin = game._data._coin;
 			Assert.True(Drive(s, p, () => Ahead(p, "ItemCoin"), () => game._data._coin >= coin + 5, 15));
