@@ -232,6 +232,7 @@ public CwwRankBox[]   _friendRankBar;
         delegate( int giftCount, int itemId, int amount) {
           lucy.ShowLucyGotItem(itemId, amount, 2f);
       });
+      StartCoroutine( UpdateWallet()); // the server gave the gifts
     }
     yield return 0;
   }

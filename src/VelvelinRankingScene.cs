@@ -207,7 +207,7 @@ public class VelvelinRankingScene : CwwMenuScene {
 
 		StartCoroutine(LoadFriendsPic(0));
 		StartCoroutine(LoadWorldPic(0));
-		StartCoroutine(LoadInvitePic(0));
+		if(0 < Cww.ffr.data.Count) StartCoroutine(LoadInvitePic(0));
 
 
 		bool done = false;

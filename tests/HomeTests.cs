@@ -51,11 +51,12 @@ public class HomeTests
 		}
 	}
 
-	// Each gift is shown by Lucy and leaves the server; with none left, nothing is shown.
+	// Each gift is shown by Lucy and leaves the server, and the wallet on screen has it; with none left,
+	// nothing is shown.
 	[Fact]
 	public void ReceivingGiftsShowsEachAndTakesThemFromTheServer()
 	{
-		using (Sitting s = new Sitting("player 1000 Player coin=100 gift=6:2 gift=8:1000\n"))
+		using (Sitting s = new Sitting("player 1000 Player coin=100 life=2 gift=6:2 gift=9:2 gift=8:1000\n"))
 		{
 			Home(s);
 			CwwLucy lucy = Sitting.Find("-lucy").GetComponent<CwwLucy>();
@@ -66,6 +67,8 @@ public class HomeTests
 			Assert.Empty(s.Me.gifts);
 			Assert.Equal(key + 2, s.Me.key);
 			Assert.Equal(coin + 1000, s.Me.coin);
+			Assert.Equal(s.Me.coin.ToString(), Shown.Number(MenuTests.MoneyBar()._coinText));
+			Assert.Equal(4, CoreSetting.life);
 			s.Run("wait 2");
 			Assert.False(lucy._pop.activeSelf);
 			s.Run("tap receive_gift", "wait 0.2");

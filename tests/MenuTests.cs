@@ -25,7 +25,7 @@ public class MenuTests
 		return Sitting.Find("MenuController").GetComponent<CwwMenuController>()._menuScene;
 	}
 
-	static VelvelinMenuMoneyBar MoneyBar()
+	internal static VelvelinMenuMoneyBar MoneyBar()
 	{
 		return Kit.Roots.Find(t => t.name == "MoneyBar").GetComponent<VelvelinMenuMoneyBar>();
 	}

@@ -23,12 +23,14 @@ public class RankingTests
 		});
 	}
 
+	// A player with no friends: the tables open with nothing to invite.
 	[Fact]
 	public void AVerticalSwipeSlidesALongTableWithinItsEnds()
 	{
 		string data = string.Concat(Enumerable.Range(1, 12).Select(i => "player " + (1000 + i) + " P" + i + " score=" + i + "\n"));
-		Sit(data, s =>
+		using (Sitting s = new Sitting(data))
 		{
+			s.LogIn();
 			s.Run("tap 1-btnRanking", "wait 1", "tap World0", "wait 0.5");
 			Transform list = Sitting.Find("Ranking/_inTab1/_rankWorldGroup/_par").transform;
 			s.Run("swipe 360 400 360 700", "wait 1");
@@ -37,7 +39,7 @@ public class RankingTests
 			Assert.Equal(13 * 2 - 16, list.position.y, 3);
 			s.Run("swipe 360 1000 360 300", "swipe 360 1000 360 300", "wait 1");
 			Assert.Equal(0, list.position.y, 3);
-		});
+		}
 	}
 
 	[Fact]
