@@ -12,7 +12,7 @@ using UnityEngine;
 
 public class Host
 {
-	public const string Commands = "tap NAME | touch X Y | swipe X0 Y0 X1 Y1 | hold X Y SECONDS | wait SECONDS | show | quit";
+	public const string Commands = "tap NAME | touch X Y | swipe X0 Y0 X1 Y1 | hold X Y SECONDS | wait SECONDS | show | load NAME | quit";
 
 	public GameServer Server { get; private set; }
 
@@ -58,6 +58,7 @@ public class Host
 			case "hold" when n.Length == 3: Hold(new Vector2(n[0], n[1]), n[2]); break;
 			case "wait" when n.Length == 1: Wait(n[0]); break;
 			case "show": Show(); break;
+			case "load" when a.Length == 2: Application.LoadLevel(a[1]); Frame(); break;
 			case "quit": return false;
 			default: Console.WriteLine("commands: " + Commands); break;
 		}

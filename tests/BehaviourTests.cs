@@ -65,21 +65,19 @@ public class BehaviourTests
 	{
 		using (Sitting s = new Sitting())
 		{
-			Application.LoadLevel("Example");
-			s.Host.Frame();
-			Assert.Equal("Example", Application.loadedLevelName);
-			GameObject loader = Sitting.Find("TestLoading"), sample = Sitting.Find("Coroutines");
+			s.Host.Run("load TestLoading");
+			Assert.Equal("TestLoading", Application.loadedLevelName);
+			GameObject loader = Sitting.Find("TestLoading");
 			float at = Time.time;
-			// The scene is built again: the sample before it is gone.
-			Assert.True(s.Until(() => sample == null, 2));
+			Assert.True(s.Until(() => Application.loadedLevelName == "Example", 2));
 			Near(0.3f, Time.time - at, 2 / 60f);
-			Assert.Equal("Example", Application.loadedLevelName);
 			Assert.True(loader != null && loader.activeSelf);
 			Assert.Single(Kit.Roots, t => t.name == "TestLoading");
-			// Only once.
-			sample = Sitting.Find("Coroutines");
+			// Only once; meanwhile the sample grows on its pulse.
+			GameObject sample = Sitting.Find("Coroutines"), scaled = Sitting.Find("ScaleObject");
 			s.Run("wait 1");
 			Assert.True(sample != null);
+			Assert.True(scaled.transform.localScale.x > 1);
 		}
 	}
 }

@@ -25,10 +25,10 @@ public static class Kit
 	static Camera gui;
 	static int slot;
 
-	// A new scene: nothing made yet.
+	// A new scene: nothing made yet; the roots kept through the load stay.
 	public static void Begin()
 	{
-		Roots.Clear();
+		Roots.RemoveAll(t => t == null);
 		Cameras.Clear();
 		shared.Clear();
 		unfilled.Clear();

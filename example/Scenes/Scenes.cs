@@ -27,6 +27,8 @@ public static class Scenes
 		Engine.RegisterScene(CoreSceneManager.LoadPlay, 3, LoadPlay);
 		Engine.RegisterScene(CoreSceneManager.ScenePlay, 4, ProtoPlay.Build);
 		Engine.RegisterScene("Example", 5, Example);
+		Engine.RegisterScene("TestLoading", 6, TestLoading);
+		Engine.RegisterScene("Splash", 7, Splash);
 	}
 
 	// Build index 0: any touch signs in (btnFace is the button shown).
@@ -63,8 +65,7 @@ public static class Scenes
 		Kit.Finish();
 	}
 
-	// The storage plug-in's test scene and its samples. TestLoading loads this scene again after 0.3 s and
-	// comes through the load, so the scene it loads holds no second one.
+	// The storage plug-in's test scene and its samples.
 	static void Example()
 	{
 		Kit.Begin();
@@ -72,9 +73,22 @@ public static class Scenes
 		GameObject scaled = Kit.Make("ScaleObject");
 		Kit.Attach<UniqueIdentifier>(scaled);
 		Kit.Attach<ScaleObject>(scaled);
-		GameObject kept = GameObject.Find("TestLoading");
-		if (kept == null) Kit.Add<TestLoading>("TestLoading");
-		else Kit.Roots.Add(kept.transform);
+		Kit.Finish();
+	}
+
+	// The storage samples' loader: TestLoading keeps itself and loads "Example" after 0.3 s.
+	static void TestLoading()
+	{
+		Kit.Begin();
+		Kit.Add<TestLoading>("TestLoading");
+		Kit.Finish();
+	}
+
+	// A pass-through scene: LoadLevel goes on to the login scene.
+	static void Splash()
+	{
+		Kit.Begin();
+		Kit.Add<LoadLevel>("LoadLevel").level = "Login";
 		Kit.Finish();
 	}
 }
