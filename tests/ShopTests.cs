@@ -119,28 +119,33 @@ public class ShopTests
 		}
 	}
 
-	// The carrier and prepaid pages show only on a Thai carrier network (CheckConnection); this
-	// device is not one, so the test turns them on as that check would there.
+	// The carrier and prepaid pages show only on an Android phone on a Thai carrier network (CheckConnection),
+	// the device's settings say; with the defaults they stay hidden.
 	[Fact]
 	public void ThePaymentPagesOpenWithThePlayersIds()
 	{
+		string[] device = { "UNITY_PLATFORM", "Android", "UNITY_REACHABILITY", "ReachableViaCarrierDataNetwork",
+			"UNITY_ANDROID_getNetworkCountryIso", "th", "UNITY_ANDROID_getDeviceId", "356938035643809" };
 		using (Sitting s = new Sitting(null, PastGuide()))
 		{
 			VelvelinItemShopNew shop = Open(s);
-			shop.mobileChargingOn = true;
+			Assert.False(shop.shop_mc.activeSelf || shop.shop_truemoney.activeSelf);
 			TextWriter console = Console.Out;
 			StringWriter output = new StringWriter();
-			Console.SetOut(output);
 			try
 			{
-				s.Run("wait 0.1", "tap pay_mobile", "tap pay_true", "tap Tapjoy");
+				for (int i = 0; i < device.Length; i += 2) Environment.SetEnvironmentVariable(device[i], device[i + 1]);
+				s.Run("tap 0-btnHome", "wait 0.3", "tap 2-btnItemShop", "wait 0.3");
+				Console.SetOut(output);
+				s.Run("tap pay_mobile", "tap pay_true", "tap Tapjoy");
 			}
 			finally
 			{
 				Console.SetOut(console);
+				for (int i = 0; i < device.Length; i += 2) Environment.SetEnvironmentVariable(device[i], null);
 			}
 			string host = CwwLib.Cww.host;
-			Assert.Contains("OpenURL: " + host + "mobile_chargeing_start?GUserID=1000&deviceID=dadada\n", output.ToString());
+			Assert.Contains("OpenURL: " + host + "mobile_chargeing_start?GUserID=1000&deviceID=356938035643809\n", output.ToString());
 			Assert.Contains("OpenURL: " + host + "prepaid?guserid=" + s.Me.userId + "&fbid=1000\n", output.ToString());
 			Assert.Contains("TapjoyAndroid.showOffers()", output.ToString());
 		}

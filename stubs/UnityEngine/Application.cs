@@ -18,8 +18,14 @@ namespace UnityEngine
     public static class Application
     {
         public static int targetFrameRate { get; set; } = -1;
-        public static RuntimePlatform platform { get { return RuntimePlatform.WindowsEditor; } }
-        public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
+        // The device, from settings read when asked: the editor on a local network unless they say otherwise.
+        public static RuntimePlatform platform { get { return Device("UNITY_PLATFORM", RuntimePlatform.WindowsEditor); } }
+        public static NetworkReachability internetReachability { get { return Device("UNITY_REACHABILITY", NetworkReachability.ReachableViaLocalAreaNetwork); } }
+        static T Device<T>(string setting, T unset) where T : struct
+        {
+            string v = Environment.GetEnvironmentVariable(setting);
+            return v == null ? unset : Enum.Parse<T>(v);
+        }
         public static int loadedLevel { get; internal set; } = -1;
         public static string loadedLevelName { get; internal set; } = "";
         public static bool isLoadingLevel { get { return Engine.loading; } }

@@ -1,5 +1,5 @@
 // Stands in for the Unity engine: placeholder animation, sound, particles, rendering and assets
-// (state only; nothing is drawn or heard), attributes, and the Android bridge (records calls).
+// (state only; nothing is drawn or heard), attributes, and the Android bridge (prints calls).
 using System;
 using System.Collections.Generic;
 
@@ -197,22 +197,27 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
 
-    // No Java here: calls are recorded and answer defaults (an object result is a fresh placeholder).
+    // No Java here: each construction and call is printed and answers the default (an object result is a
+    // placeholder, a string result the setting UNITY_ANDROID_<method> where it is set).
     public class AndroidJavaObject : IDisposable
     {
-        /// <summary>Host only: every construction and call, in order.</summary>
-        public static readonly List<string> Calls = new List<string>();
         readonly string className;
 
-        public AndroidJavaObject(string className, params object[] args) { this.className = className; Record("new", args); }
+        public AndroidJavaObject(string className, params object[] args) { this.className = className; Print("new", args); }
+        AndroidJavaObject() { className = "java.lang.Object"; }   // a call's answer, not printed
+        public override string ToString() { return className; }
 
-        void Record(string member, object[] args) { Calls.Add(className + "." + member + "(" + string.Join(", ", args) + ")"); }
-        static T Answer<T>() { return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject("java.lang.Object") : default(T); }
+        void Print(string member, object[] args) { Console.WriteLine(className + "." + member + "(" + string.Join(", ", args) + ")"); }
+        static T Answer<T>(string member)
+        {
+            if (typeof(T) == typeof(string)) return (T)(object)Environment.GetEnvironmentVariable("UNITY_ANDROID_" + member);
+            return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject() : default(T);
+        }
 
-        public void Call(string methodName, params object[] args) { Record(methodName, args); }
-        public T Call<T>(string methodName, params object[] args) { Record(methodName, args); return Answer<T>(); }
-        public T CallStatic<T>(string methodName, params object[] args) { Record(methodName, args); return Answer<T>(); }
-        public T GetStatic<T>(string fieldName) { Record(fieldName, new object[0]); return Answer<T>(); }
+        public void Call(string methodName, params object[] args) { Print(methodName, args); }
+        public T Call<T>(string methodName, params object[] args) { Print(methodName, args); return Answer<T>(methodName); }
+        public T CallStatic<T>(string methodName, params object[] args) { Print(methodName, args); return Answer<T>(methodName); }
+        public T GetStatic<T>(string fieldName) { Print(fieldName, new object[0]); return Answer<T>(fieldName); }
         public void Dispose() { }
     }
 
