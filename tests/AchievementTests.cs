@@ -19,7 +19,7 @@ public class AchievementTests
 			s.Run("tap ac1", "wait 1", "tap ac29", "wait 1");
 			Assert.Equal(coin + 500, s.Me.coin);
 			Assert.True(s.Me.cars[8] && CoreSetting._carUnlock[8]);
-			Assert.Equal("" + s.Me.coin, Shown(Sitting.Find("MoneyBar").GetComponent<VelvelinMenuMoneyBar>()._coinText));
+			Assert.Equal("" + s.Me.coin, Shown.Number(Sitting.Find("MoneyBar").GetComponent<VelvelinMenuMoneyBar>()._coinText));
 			Assert.NotNull(Sitting.Find("Achievement/aBar1/check"));
 			Assert.NotNull(Sitting.Find("Achievement/aBar29/check"));
 			s.Run("tap ac1", "wait 1");
@@ -40,15 +40,5 @@ public class AchievementTests
 			Assert.Equal(0, s.Me.acClaimed[2] + s.Me.duClaimed[0]);
 			Assert.Null(Sitting.Find("Achievement/aBar28/check"));
 		}
-	}
-
-	// What a number widget shows, from its highest digit down.
-	static string Shown(CwwTextNum n)
-	{
-		string s = "";
-		for (int i = n._num.Length - 1; i >= 0; i--)
-			for (int k = 0; k < 10; k++)
-				if (n._num[i].num[k].activeSelf || n._num[i].gnum[k].activeSelf) s += k;
-		return s;
 	}
 }

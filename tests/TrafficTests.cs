@@ -22,7 +22,7 @@ public class TrafficTests
 			Assert.True(Drive(s, X(car), () => car.animation.IsPlaying("MidLeft") || car.animation.IsPlaying("MidRight")));
 			int combo = game._comboNum.comboVal;
 			Assert.True(combo > 0);
-			Assert.Equal("" + combo, Shown(game._comboNum._num));
+			Assert.Equal("" + combo, Shown.Number(game._comboNum._num));
 			Assert.True(player._hitTime <= 0);
 			Assert.Equal(0, game._data._score0);
 			Assert.True(s.Until(() => game._comboNum.comboVal == 0 && player._strikerTime <= 0, 20));
@@ -208,15 +208,5 @@ public class TrafficTests
 	{
 		Engine.SetTouches(new Touch(0, new Vector2((x + 5) / 10 * Screen.width, Screen.height * 0.6f), Vector2.zero, TouchPhase.Began));
 		return s.Until(done);
-	}
-
-	// What a number widget shows.
-	static string Shown(CwwTextNum n)
-	{
-		string s = "";
-		for (int i = n._num.Length - 1; i >= 0; i--)
-			for (int k = 0; k < 10; k++)
-				if (n._num[i].num[k].activeSelf || n._num[i].gnum[k].activeSelf) s += k;
-		return s;
 	}
 }
