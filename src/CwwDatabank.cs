@@ -7,7 +7,7 @@ using System.Collections.Generic;
 /// and dictionary starts empty.
 /// </summary>
 public static class CwwDatabank {
-	public static string tmpTxt;
+	public static string tmpTxt = string.Empty;
 	
 	public static int key0 = 2000;
 	public static int key1 = 2000;

@@ -51,7 +51,7 @@ public class LoadMenu : MonoBehaviour {
 			Log.Push(cache);
 			string[] s = cache.Split("\t"[0]);
 			Cww.host = s[0];
-			if(Cww.version<Convert.ToDouble(s[1]))
+			if(Cww.version<Convert.ToDouble(s[1], System.Globalization.CultureInfo.InvariantCulture))
 			{
 				Application.OpenURL(s[2]);
 			}
@@ -83,6 +83,10 @@ public class LoadMenu : MonoBehaviour {
 	}
 	void OnGetMeComplete(string error, FacebookMeResult result)
 	{
+		if(error != null) {
+			Debug.Log(error);
+			return;
+		}
 		Cww.mr = result;
 		StartCoroutine(LoadMyPic());
 		StartCoroutine(VerifyUser());
@@ -375,6 +379,7 @@ public class LoadMenu : MonoBehaviour {
 			Debug.Log(hs_get.error);
 			Log.Push(hs_get.text);
 			Log.Push(hs_get.error);
+			StartCoroutine(MobileChargingEnd());
 		}
 		else
 		{

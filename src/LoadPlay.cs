@@ -56,6 +56,7 @@ public class LoadPlay : MonoBehaviour {
 		yield return hs_get;
 		if (hs_get.error != null) {
 			Log.Push(hs_get.error);
+			StartCoroutine(UpdateCurrentCar());
 		}
 		else
 		{

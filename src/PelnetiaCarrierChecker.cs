@@ -10,7 +10,7 @@ public class PelnetiaCarrierChecker : MonoBehaviour {
     public static bool WifiIsConnected() {
         if (Application.platform == RuntimePlatform.Android) {
             var networkInfo = new AndroidJavaClass("android.net.NetworkInfo");
-            var connManager = new AndroidJavaObject("android.net.ConnectivityManager");
+            var connManager = new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity").Call<AndroidJavaObject>("getSystemService", "connectivity");
             var connManagerRef = connManager.Call<AndroidJavaObject>("getNetworkInfo", 1);
             return connManagerRef.Call<bool>("isConnected");
 
@@ -24,7 +24,7 @@ public class PelnetiaCarrierChecker : MonoBehaviour {
     /// </summary>
     public static string GetDeviceId() {
         if (Application.platform == RuntimePlatform.Android) {
-            var telephonyManager = new AndroidJavaObject("android.telephony.TelephonyManager");
+            var telephonyManager = new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity").Call<AndroidJavaObject>("getSystemService", "phone");
             string oDeviceId = telephonyManager.Call<string>("getDeviceId");
 
             return oDeviceId;
@@ -40,7 +40,7 @@ public class PelnetiaCarrierChecker : MonoBehaviour {
     /// </summary>
     public static string GetCarrier() {
         if (Application.platform == RuntimePlatform.Android) {
-            var tim = new AndroidJavaObject("android.telephony.TelephonyManager");
+            var tim = new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity").Call<AndroidJavaObject>("getSystemService", "phone");
             string oDeviceCarrier = tim.Call<string>("getNetworkOperatorName");
 
             return oDeviceCarrier;
@@ -56,7 +56,7 @@ public class PelnetiaCarrierChecker : MonoBehaviour {
     /// </summary>
     public static string GetCountry() {
         if (Application.platform == RuntimePlatform.Android) {
-            var timCountry = new AndroidJavaObject("android.telephony.TelephonyManager");
+            var timCountry = new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity").Call<AndroidJavaObject>("getSystemService", "phone");
             string oDeviceCountry = timCountry.Call<string>("getNetworkCountryIso");
 
             return oDeviceCountry;

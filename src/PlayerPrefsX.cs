@@ -20,12 +20,11 @@ static public partial class PlayerPrefsX
     }
  
     /**
-     * Returns true if the bool was stored as a 1 (true) integer, otherwise the default value.
+     * Returns the stored bool, or the default value if none is stored.
      */
     public static bool GetBool(string name, bool defaultValue)
     {
-        // A stored false can never win over a true default, so with defaultValue true this always
-        // returns true.
-        return GetBool(name) ? true : defaultValue;
+        // The default applies only when the key is missing.
+        return PlayerPrefs.HasKey(name) ? GetBool(name) : defaultValue;
     }
 }

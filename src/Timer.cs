@@ -19,7 +19,7 @@ public class Timer : MonoBehaviour{
 	bool isCountDown = false;
 	DateTime targetTime;
 
-	void Start(){
+	void OnEnable(){
 		StartCoroutine("Tick");
 		StartCoroutine("VerifyLife");
 
@@ -35,7 +35,7 @@ public class Timer : MonoBehaviour{
 				StartCoroutine("VerifyLife");
 			}else{
 				TimeSpan ts = targetTime - present;
-				int it_min = ts.Minutes;
+				int it_min = (int)ts.TotalMinutes;
 				int it_sec = ts.Seconds;
 				if(it_min >= 0 && it_sec >= 0){
 					SetText(it_min, it_sec);

@@ -8,7 +8,7 @@ public class VelvelinMenuWheelBar : MonoBehaviour
     public GameObject[] _plusNum;
     public CwwTextNum _text;
 
-    private void Start()
+    private void OnEnable()
     {
         UpdateText();
         this.StartCoroutine(UpdateLoop());
@@ -20,7 +20,7 @@ public class VelvelinMenuWheelBar : MonoBehaviour
         {
             UpdateText();
             // Polls five times a second. The loop runs until this object is deactivated or
-            // destroyed.
+            // destroyed, and starts again each time it is shown.
             yield return new WaitForSeconds(0.2f);
         }
 

@@ -51,16 +51,20 @@ public class HomeTests
 		}
 	}
 
-	// Each gift is shown by Lucy and leaves the server, and the wallet on screen has it; with none left,
-	// nothing is shown.
+	// Each gift is shown by Lucy and leaves the server, and the wallet on screen has it, lives past six on the
+	// lives bar (hidden in the shop and shown again); with none left, nothing is shown.
 	[Fact]
 	public void ReceivingGiftsShowsEachAndTakesThemFromTheServer()
 	{
-		using (Sitting s = new Sitting("player 1000 Player coin=100 life=2 gift=6:2 gift=9:2 gift=8:1000\n"))
+		using (Sitting s = new Sitting("player 1000 Player coin=100 life=5 gift=6:2 gift=9:2 gift=8:1000\n"))
 		{
 			Home(s);
 			CwwLucy lucy = Sitting.Find("-lucy").GetComponent<CwwLucy>();
 			int key = s.Me.key, coin = s.Me.coin;
+			s.Run("tap 2-btnItemShop", "wait 0.2", "tap 0-btnHome", "wait 0.2");
+			VelvelinMenuWheelBar bar = Sitting.Find("WheelBar").GetComponent<VelvelinMenuWheelBar>();
+			GameObject sep = Sitting.Find("WheelBar/Timer").GetComponent<Timer>()._sep;
+			bool blink = sep.activeSelf;
 			s.Run("tap receive_gift", "wait 0.2");
 			Assert.True(lucy._pop.activeSelf);
 			Assert.Equal("You got item 8 x1000~", lucy._text.text);
@@ -68,7 +72,11 @@ public class HomeTests
 			Assert.Equal(key + 2, s.Me.key);
 			Assert.Equal(coin + 1000, s.Me.coin);
 			Assert.Equal(s.Me.coin.ToString(), Shown.Number(MenuTests.MoneyBar()._coinText));
-			Assert.Equal(4, CoreSetting.life);
+			Assert.Equal(7, CoreSetting.life);
+			s.Run("wait 0.3");
+			Assert.Equal("1", Shown.Number(bar._text));
+			Assert.True(bar._plusNum[0].activeSelf);
+			Assert.True(s.Until(() => sep.activeSelf != blink, 1));
 			s.Run("wait 2");
 			Assert.False(lucy._pop.activeSelf);
 			s.Run("tap receive_gift", "wait 0.2");

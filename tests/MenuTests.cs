@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using GameServerStub;
 using UnityEngine;
 using Xunit;
@@ -30,11 +31,27 @@ public class MenuTests
 		return Kit.Roots.Find(t => t.name == "MoneyBar").GetComponent<VelvelinMenuMoneyBar>();
 	}
 
+	// On a device whose numbers take a decimal comma, and with the in-app purchase list failing on the server.
 	[Fact]
 	public void LoggingInEndsOnTheHomeScreenWithTheServersWallet()
 	{
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try
+		{
+			EnterAndSeeTheWallet();
+		}
+		finally
+		{
+			CultureInfo.CurrentCulture = culture;
+		}
+	}
+
+	static void EnterAndSeeTheWallet()
+	{
 		using (Sitting s = new Sitting("player 1000 Player coin=4321 gem=17\n"))
 		{
+			s.Host.Server.Failing = new[] { "iaplist" };
 			s.Run("wait 1.1");
 			Assert.Equal("Login", Application.loadedLevelName);
 			Enter(s);

@@ -101,11 +101,13 @@ public class RaceTests
 		}
 	}
 
+	// The friends' ranks failing on the server, the race loads without them.
 	[Fact]
 	public void DrivingOverARefuelPadCoinsAndAnItemBoxRefuelsPaysAndGivesASkill()
 	{
 		using (Sitting s = new Sitting("player 1000 Player\n"))
 		{
+			s.Host.Server.Failing = new[] { "loadbreakfriend" };
 			CwwGame game;
 			CwwPlrCtrl p = Start(s, out game);
 			Assert.True(s.Until(() => p.GetState() == "Normal"));

@@ -36,11 +36,14 @@ namespace GameServerStub
 {
 	public class GameServer
 	{
-		public const string Version = "1";
+		public const string Version = "1.0";
 
 		public DateTime Now { get { return DateTime.UtcNow; } }
 
 		public string Host { get; private set; }
+
+		/// <summary>Host only: the addresses that answer an error, as a failing server does.</summary>
+		public volatile string[] Failing = new string[0];
 
 		readonly Dictionary<string, Player> byFb = new Dictionary<string, Player>();
 		readonly Dictionary<string, Player> byUser = new Dictionary<string, Player>();
@@ -133,6 +136,7 @@ namespace GameServerStub
 
 		string Answer(string name, NameValueCollection q)
 		{
+			if (Array.IndexOf(Failing, name) >= 0) throw new InvalidOperationException("failing");
 			Player p;
 			switch (name)
 			{

@@ -198,27 +198,40 @@ namespace UnityEngine
     public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
 
     // No Java here: each construction and call is printed and answers the default (an object result is a
-    // placeholder, a string result the setting UNITY_ANDROID_<method> where it is set).
+    // placeholder, a string result the setting UNITY_ANDROID_<method> where it is set). As on a device, a
+    // system service has no public constructor: getSystemService(name) hands it out.
     public class AndroidJavaObject : IDisposable
     {
+        static readonly Dictionary<string, string> services = new Dictionary<string, string> {
+            { "phone", "android.telephony.TelephonyManager" }, { "connectivity", "android.net.ConnectivityManager" } };
         readonly string className;
 
-        public AndroidJavaObject(string className, params object[] args) { this.className = className; Print("new", args); }
-        AndroidJavaObject() { className = "java.lang.Object"; }   // a call's answer, not printed
+        public AndroidJavaObject(string className, params object[] args)
+        {
+            this.className = className;
+            Print("new", args);
+            if (services.ContainsValue(className)) throw new AndroidJavaException("java.lang.NoSuchMethodError: no public constructor of " + className);
+        }
+        AndroidJavaObject(object service) { className = service != null && services.ContainsKey(service.ToString()) ? services[service.ToString()] : "java.lang.Object"; }   // a call's answer, not printed
         public override string ToString() { return className; }
 
         void Print(string member, object[] args) { Console.WriteLine(className + "." + member + "(" + string.Join(", ", args) + ")"); }
-        static T Answer<T>(string member)
+        static T Answer<T>(string member, object[] args)
         {
             if (typeof(T) == typeof(string)) return (T)(object)Environment.GetEnvironmentVariable("UNITY_ANDROID_" + member);
-            return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject() : default(T);
+            return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(member == "getSystemService" && args.Length > 0 ? args[0] : null) : default(T);
         }
 
         public void Call(string methodName, params object[] args) { Print(methodName, args); }
-        public T Call<T>(string methodName, params object[] args) { Print(methodName, args); return Answer<T>(methodName); }
-        public T CallStatic<T>(string methodName, params object[] args) { Print(methodName, args); return Answer<T>(methodName); }
-        public T GetStatic<T>(string fieldName) { Print(fieldName, new object[0]); return Answer<T>(fieldName); }
+        public T Call<T>(string methodName, params object[] args) { Print(methodName, args); return Answer<T>(methodName, args); }
+        public T CallStatic<T>(string methodName, params object[] args) { Print(methodName, args); return Answer<T>(methodName, args); }
+        public T GetStatic<T>(string fieldName) { Print(fieldName, new object[0]); return Answer<T>(fieldName, new object[0]); }
         public void Dispose() { }
+    }
+
+    public sealed class AndroidJavaException : Exception
+    {
+        public AndroidJavaException(string message) : base(message) { }
     }
 
     public class AndroidJavaClass : AndroidJavaObject
