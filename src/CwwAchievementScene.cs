@@ -212,7 +212,9 @@ public class CwwAchievementScene : CwwMenuScene {
 		if(hs_get.error != null) {
 			Debug.Log( hs_get.error);
 			CwwLib.Cww.HideLoader();
+			yield return new WaitForSeconds(1f);
 			StartCoroutine(LoadShowcase());
+			yield break;
 		} else {
 			CwwLib.Cww.DecryptDistanceUnlockShowcase( hs_get.text);
 			UpdateAchievement();
@@ -225,6 +227,7 @@ public class CwwAchievementScene : CwwMenuScene {
 		if(hs_get.error != null) {
 			Debug.Log( hs_get.error);
       CwwLib.Cww.HideLoader();
+			yield return new WaitForSeconds(1f);
 			StartCoroutine(LoadShowcase());
 		} else {
 			CwwLib.Cww.DecryptUserInfo( hs_get.text);    

@@ -1186,6 +1186,7 @@ public class CwwCarScene : CwwMenuScene {
         if (hs_get.error != null)
         {
           	Debug.Log(hs_get.error);
+			yield return new WaitForSeconds(1f);
 			StartCoroutine(LoadAchievementData());
         }
         else 

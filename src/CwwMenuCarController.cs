@@ -215,6 +215,7 @@ public class CwwMenuCarController : UnityEngine.MonoBehaviour
 		{
 			current -= carList.Count;
 		}
+		sel = current;
 		UpdateCurCar(current);
 	}
 

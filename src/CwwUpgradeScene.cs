@@ -26,7 +26,7 @@ public class CwwUpgradeScene : CwwMenuScene {
       carController.SetState(0);
       carController.SetPos(0);
       CoreSetting.Load();
-      StartCoroutine(UpdateUpgradeItem(99));
+      StartCoroutine(LoadItemUpgradeInfo());
       UpdateParam();
       break;
     }
@@ -114,6 +114,7 @@ public class CwwUpgradeScene : CwwMenuScene {
     if(hs_get.error != null) {
       Debug.Log( hs_get.error);
       CwwLib.Cww.HideLoader();
+      yield return new WaitForSeconds(1f);
       StartCoroutine(UpdateUpgradeItem(itemToUp));
     } else {
       Log.Push( hs_get.text);

@@ -746,7 +746,7 @@ public class VelvelinItemShopNew : CwwMenuScene
     {
         yield return 0;
 
-        string url = CwwLib.Cww.mobile_chargeing_starturl + "GUserID=" + CwwLib.Cww.mr.id + "&deviceID=" + PelnetiaPlugin.GetSSIDName();
+        string url = CwwLib.Cww.mobile_chargeing_starturl + "GUserID=" + CwwLib.Cww.mr.id + "&deviceID=" + WWW.EscapeURL(PelnetiaPlugin.GetSSIDName());
         Application.OpenURL(url);
     }
 
@@ -876,6 +876,7 @@ public class VelvelinItemShopNew : CwwMenuScene
 
         if (hs_get.error != null)
         {
+            yield return new WaitForSeconds(1f);
             StartCoroutine(LoadUserInfo());
             Debug.Log(hs_get.error);
         }
@@ -1027,6 +1028,7 @@ public class VelvelinItemShopNew : CwwMenuScene
         }
         else
         {
+            parent.transform.position = pos0;
             shop_mc.SetActive(false);
             shop_truemoney.SetActive(false);
         }
@@ -2377,6 +2379,7 @@ public class VelvelinItemShopNew : CwwMenuScene
         if (hs_get.error != null)
         {
             Debug.Log(hs_get.error);
+            yield return new WaitForSeconds(1f);
             StartCoroutine(LoadInventory());
         }
         else

@@ -205,8 +205,8 @@ public class VelvelinRankingScene : CwwMenuScene {
 
 		yield return 0;
 
-		StartCoroutine(LoadFriendsPic(0));
-		StartCoroutine(LoadWorldPic(0));
+		if(0 < CwwDatabank.fullFriendRanks.Count) StartCoroutine(LoadFriendsPic(0));
+		if(0 < CwwDatabank.worldRanks.Count) StartCoroutine(LoadWorldPic(0));
 		if(0 < Cww.ffr.data.Count) StartCoroutine(LoadInvitePic(0));
 
 
@@ -231,6 +231,7 @@ public class VelvelinRankingScene : CwwMenuScene {
 		
 		if( hs_get == null || hs_get.error != null || ( hs_get.error != null && hs_get.error.Length > 0 ) )
 		{
+			yield return new WaitForSeconds(1f);
 			StartCoroutine( LoadFacebookPicSetRankFriend(rank_index, facebook_id) );
 		}else{
 			_friendRankBar[rank_index].face.renderer.material.mainTexture =  hs_get.texture;
@@ -246,6 +247,7 @@ public class VelvelinRankingScene : CwwMenuScene {
 		
 		if( hs_get == null || hs_get.error != null || ( hs_get.error != null && hs_get.error.Length > 0 ) )
 		{
+			yield return new WaitForSeconds(1f);
 			StartCoroutine( LoadFacebookPicSetRankWorld(rank_index, facebook_id) );
 		}else{
 
@@ -264,6 +266,7 @@ public class VelvelinRankingScene : CwwMenuScene {
 		
 		if( hs_get == null || hs_get.error != null || ( hs_get.error != null && hs_get.error.Length > 0 ) )
 		{
+			yield return new WaitForSeconds(1f);
 			StartCoroutine( LoadFacebookPicSetInvite(rank_index, facebook_id) );
 		}else{
 		_inviteBar[rank_index].face.renderer.material.mainTexture =  hs_get.texture;
@@ -301,6 +304,7 @@ public class VelvelinRankingScene : CwwMenuScene {
 		
 		if( hs_get == null || hs_get.error != null || ( hs_get.error != null && hs_get.error.Length > 0 ) )
 		{
+			yield return new WaitForSeconds(1f);
 			StartCoroutine( LoadFriendsPic(rank) );
 		}else{
 			_friendRankBar[rank].face.renderer.material.mainTexture = hs_get.texture;
@@ -319,6 +323,7 @@ public class VelvelinRankingScene : CwwMenuScene {
 		
 		if( hs_get == null || hs_get.error != null || ( hs_get.error != null && hs_get.error.Length > 0 ) )
 		{
+			yield return new WaitForSeconds(1f);
 			StartCoroutine( LoadWorldPic(rank) );
 		}else{
 			_worldRankBar[rank].face.renderer.material.mainTexture = hs_get.texture;
@@ -338,6 +343,7 @@ public class VelvelinRankingScene : CwwMenuScene {
 		
 		if( hs_get == null || hs_get.error != null || ( hs_get.error != null && hs_get.error.Length > 0 ) )
 		{
+			yield return new WaitForSeconds(1f);
 			StartCoroutine( LoadInvitePic(rank) );
 		}else{
 			_inviteBar[rank].face.renderer.material.mainTexture = hs_get.texture;

@@ -39,6 +39,11 @@ public class AchievementTests
 			Assert.Equal(coin, s.Me.coin);
 			Assert.Equal(0, s.Me.acClaimed[2] + s.Me.duClaimed[0]);
 			Assert.Null(Sitting.Find("Achievement/aBar28/check"));
+
+			// A server that fails the progress is asked again once a second, not every frame.
+			s.Host.Server.Failing = new[] { "loaddistanceunlock_showcase" };
+			s.Run("tap 0-btnHome", "wait 0.2", "tap 5-btnAchieve");
+			Assert.InRange(s.RequestsIn(1.5f), 1, 2);
 		}
 	}
 }

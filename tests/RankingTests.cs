@@ -15,6 +15,9 @@ public class RankingTests
 		Sit(Data, s =>
 		{
 			s.Run("tap 1-btnRanking", "wait 1");
+			// The pictures come from an outside address, which fails here: each of the three is asked again
+			// once a second, not every frame.
+			Assert.InRange(s.RequestsIn(1.5f), 3, 6);
 			Assert.Equal(new[] { "1 Ann Lee 0", "2 Player 1", "3 Bob 2" }, Bars("_inTab0/_rankFriendGroup"));
 			Assert.Null(Sitting.Find("Ranking/_inTab1"));
 			s.Run("tap World0", "wait 0.5");

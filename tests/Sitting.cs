@@ -52,6 +52,14 @@ public class Sitting : IDisposable
 		}
 	}
 
+	// The requests the game makes in that many seconds.
+	public int RequestsIn(float seconds)
+	{
+		int made = WWW.Made;
+		Run("wait " + seconds.ToString(System.Globalization.CultureInfo.InvariantCulture));
+		return WWW.Made - made;
+	}
+
 	// From the login screen to the menu's home screen.
 	public void LogIn()
 	{

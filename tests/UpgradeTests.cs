@@ -21,8 +21,11 @@ public class UpgradeTests
 			int price = int.Parse(Shown.Number(up._upgradeBtn[2].text));
 			Assert.True(up._maxBtn[3].activeSelf);
 			Assert.False(up._upgradeBtn[3].gameObject.activeSelf);
+			// Opening the screen upgrades nothing.
+			Assert.Equal(0, CwwLib.Cww.acProgress[26]);
 
 			s.Run("tap up2", "wait 0.5");
+			Assert.Equal(1, CwwLib.Cww.acProgress[26]);
 			Assert.Equal(4, s.Me.itemLv[2]);
 			Assert.Equal("4", Shown.Number(up.tInvisible));
 			Assert.Equal(coin - price, s.Me.coin);
@@ -31,6 +34,7 @@ public class UpgradeTests
 		}
 	}
 
+	// A server that fails the upgrade is asked again once a second, not every frame.
 	[Fact]
 	public void UpgradingWithoutEnoughMoneyChangesNothing()
 	{
@@ -43,6 +47,10 @@ public class UpgradeTests
 			Assert.Equal("3", Shown.Number(up.tInvisible));
 			Assert.Equal(coin, s.Me.coin);
 			Assert.Equal(coin, CoreSetting.coin);
+
+			s.Host.Server.Failing = new[] { "updateupgradeitem" };
+			s.Run("tap up2");
+			Assert.InRange(s.RequestsIn(1.5f), 1, 2);
 		}
 	}
 }

@@ -35,6 +35,7 @@ namespace UnityEngine
         // fails at once, as with no network; nothing is sent.
         public WWW(string url, WWWForm form)
         {
+            Made++;
             Uri uri;
             IPAddress ip;
             if (!Uri.TryCreate(url, UriKind.Absolute, out uri) || !(uri.Scheme == "http" || uri.Scheme == "https"))
@@ -47,6 +48,9 @@ namespace UnityEngine
                 Task.Run(() => Fetch(uri, form));
             }
         }
+
+        /// <summary>Host only: requests made since start.</summary>
+        public static int Made;
 
         /// <summary>Host only: requests sent and not answered yet.</summary>
         public static int Pending { get { return inFlight; } }
