@@ -10,8 +10,8 @@ public class Attention : MonoBehaviour
     {
 		// Stopping first keeps repeated calls from stacking shake loops.
 		StopAllCoroutines();
-		StartCoroutine(Deeda());
 		stop = false;
+		StartCoroutine(Deeda());
     }
 	
     public void Stop()

@@ -90,11 +90,11 @@ public class CwwComboSystem : CwwModule
 
             modCombo += 1;
 
-            // Up resets after the fourth step (a huh), while Up0 and UpBreakFriendCombo reset
-            // after the third, so they never reach the huh branch.
+            // Up starts the voices again after the fourth step (a huh), keeping realCombo, while
+            // Up0 and UpBreakFriendCombo reset after the third, so they never reach the huh branch.
             if (modCombo > 3)
             {
-                Zero();
+                modCombo = 0;
             }
         }
     }

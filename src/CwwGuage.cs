@@ -50,6 +50,7 @@ public class CwwGuage : MonoBehaviour {
 			if( _game._data._distance > pass1 ) {
 				pass0 += (_zoneLenght[ pCt ]*100);
 				pCt++;
+				pCt %= _zoneLenght.Length;
 				pass1 = pass0 + _zoneLenght[ pCt ]*100;
 				_game.Refuel();
 				_game._data._fever++;

@@ -19,11 +19,12 @@ public class CwwModuleBreakFriend : CwwModule {
 		base.Init();
 		faceCt = 0;
 		tt = new Texture2D[CwwDatabank.friend.Count];
-		StartCoroutine(InitFaces(CwwDatabank.friend.Count));
+		StartCoroutine("InitFaces", CwwDatabank.friend.Count);
 	}
 
 	public override void DeInit () {
 		base.DeInit();
+		StopCoroutine("InitFaces");
 		StopCoroutine("LoadFriendFace");
 	}
 
@@ -37,7 +38,7 @@ public class CwwModuleBreakFriend : CwwModule {
 			friendface[i] = faceAnchor[i].Find("face02").gameObject;
 		}
 		yield return new WaitForSeconds(2f);
-		StartCoroutine(LoadFriendFace());
+		StartCoroutine("LoadFriendFace");
 	}
 
 	private IEnumerator LoadFriendFace () {

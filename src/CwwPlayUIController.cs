@@ -65,7 +65,7 @@ public class CwwPlayUIController : MonoBehaviour {
 					switch( touch.phase ) {
 						case TouchPhase.Began :
 							UpdateRay();
-							if( Physics.Raycast(ray, out hit, 134217728f) ) {
+							if( Physics.Raycast(ray, out hit, Mathf.Infinity, 134217728) ) {
 								Debug.Log(hit.collider.name);
 								if( hit.collider.name == "result_button_next" ) {
 									isShared = false;

@@ -1298,6 +1298,7 @@ public class CwwPlrCtrl : UniCache
 			state = State.Normal;
 			break;
 		case "Magnet":
+			StopCoroutine("Magnet");
 			StartCoroutine("Magnet");
 			break;
 		case "Hiding":

@@ -28,6 +28,7 @@ public class CwwPool : MonoBehaviour {
 	public List<GameObject> EmtYoo;
 	
 	public int Enemy0Count;
+	public int EnemyFCount;
 	public int Enemy3Count;
 	public int ItemBoxCount;
 	public int ItemCoinCount;
@@ -79,6 +80,7 @@ public class CwwPool : MonoBehaviour {
 	
 	void Init() {
 		Enemy0Count = 0;
+		EnemyFCount = 0;
 		Enemy3Count = 0;
 		ItemBoxCount = 0;
 		ItemCoinCount = 0;
@@ -109,8 +111,8 @@ public class CwwPool : MonoBehaviour {
 			}
 			break;
 		case "EnemyF":
-			if(!Enemy0[Enemy0Count].activeSelf) {
-				tmp = Enemy0[Enemy0Count];
+			if(!EnemyF[EnemyFCount].activeSelf) {
+				tmp = EnemyF[EnemyFCount];
 				tmp.transform.position = pos;
 				tmp.SetActive(true);
 				
@@ -118,8 +120,8 @@ public class CwwPool : MonoBehaviour {
 				
 				Debug.Log("FriendSpawned");
 				
-				Enemy0Count++;
-				Enemy0Count %= Enemy0.Length;
+				EnemyFCount++;
+				EnemyFCount %= EnemyF.Length;
 			}
 			break;
 		case "Enemy3":

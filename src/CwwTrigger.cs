@@ -179,9 +179,8 @@ public class CwwTrigger : UniCache
 
         }
 
-        // If c has no parent, c.transform.parent is null and this throws. A car hit from behind by
-        // another Enemy0 is pushed back.
-        if (c.transform.parent.tag == "Enemy0")
+        // A car hit from behind by another Enemy0 is pushed back.
+        if (c.transform.parent != null && c.transform.parent.tag == "Enemy0")
         {
             if (c.transform.position.z < base.transform.position.z)
             {

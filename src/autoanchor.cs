@@ -59,16 +59,14 @@ public class AutoAnchor : UniCache
 			{
 				if(_left == 1)
 				{
-					// Here the y offset is added to the current y on every pass, so a nonzero
-					// _offset.y shifts the object by that amount each second.
 					trans.position = new Vector3( _anchor.TopLeft.x + _offset.x,
-												  trans.position.y + _offset.y,
+												  trans.position.y,
 												  trans.position.z );
 				}
 				else if(_left == -1)
 				{
 					trans.position = new Vector3( _anchor.BotRight.x + _offset.x,
-												  trans.position.y + _offset.y,
+												  trans.position.y,
 												  trans.position.z );
 				}
 			}

@@ -40,6 +40,11 @@ public class BehaviourTests
 			pin._left = 1;
 			Assert.True(s.Until(() => Mathf.Abs(corner.position.x - (anchor.TopLeft.x - 0.5f)) < 0.001f, 3));
 			Near(anchor.BotRight.y - 0.5f, corner.position.y);
+			// _top 0, _left -1: the right edge, keeping its height.
+			pin._top = 0;
+			pin._left = -1;
+			Assert.True(s.Until(() => Mathf.Abs(corner.position.x - (anchor.BotRight.x - 0.5f)) < 0.001f, 3));
+			Near(anchor.BotRight.y - 0.5f, corner.position.y);
 
 			// Columns a sixth of the width apart, the first _offLeft percent of the width in from the left.
 			HorizontalAligner aligner = Sitting.Find("Columns").GetComponent<HorizontalAligner>();

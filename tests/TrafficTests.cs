@@ -33,6 +33,12 @@ public class TrafficTests
 			Assert.True(Drive(s, X(car) + 2 * lane, () => Z(car) < Z(player) - 6 || Emotes() > 0));
 			Assert.True(Emotes() > 0);
 			Assert.True(game._comboSys.realCombo > 0);
+
+			// Strikes 0.4 s apart are voiced (a voice blocks the next for 0.33 s here): the fourth voice in a row
+			// starts the voices again and the combo goes on counting.
+			int real = game._comboSys.realCombo;
+			for (int i = 0; i < 5; i++) { game._comboNum.Bung(100); s.Run("wait 0.4"); }
+			Assert.True(game._comboSys.realCombo >= real + 5);
 		}
 	}
 
@@ -98,6 +104,8 @@ public class TrafficTests
 				CwwGame game = Game();
 				CwwEnemy0 ann = null;
 				Assert.True(s.Until(() => (ann = Cars().SingleOrDefault(Friend)) != null));
+				// From the pool's friends' cars, not the traffic's.
+				Assert.Equal("EnemyF", ann.tag);
 				Assert.True(ann.transform.Find("mesh/faceAnchor(Clone)").gameObject.activeSelf);
 				Assert.True(Drive(s, X(ann), () => game._friend.fxBreakFriend.activeSelf));
 				Assert.Equal(0.03f, Time.timeScale);

@@ -244,8 +244,9 @@ public static class ProtoPlay
 		pause._pauseMenu = menu.gameObject;
 
 		ui._result = Kit.Add<CwwResult>("Result", hud);
-		ButtonAt("result_button_next", ui._result, 0.7f, 0.3f);
-		ButtonAt("Share_but", ui._result, 0.3f, 0.3f);
+		// On the layer the result screen's ray looks at (mask 1 << 27).
+		ButtonAt("result_button_next", ui._result, 0.7f, 0.3f).layer = 27;
+		ButtonAt("Share_but", ui._result, 0.3f, 0.3f).layer = 27;
 		ui._result.gameObject.SetActive(false);
 	}
 
@@ -253,9 +254,10 @@ public static class ProtoPlay
 	// parent), and the turbo pads it takes from the inspector.
 	static void Members(CwwPool pool)
 	{
-		for (int i = 0; i < 8; i++)
+		for (int i = 0; i < 12; i++)
 		{
-			CwwEnemy0 enemy = Member<CwwEnemy0>("Enemy0", i, pool);
+			// Eight cars of traffic, four for friends' cars.
+			CwwEnemy0 enemy = i < 8 ? Member<CwwEnemy0>("Enemy0", i, pool) : Member<CwwEnemy0>("EnemyF", i - 8, pool);
 			Animation anim = enemy.gameObject.AddComponent<Animation>();
 			foreach (string clip in new[] { "Idle", "MidLeft", "MidRight", "Hit" }) anim.AddClip(clip, 1f);
 			CwwTrigger mesh = Kit.Add<CwwTrigger>("mesh", enemy);
