@@ -35,8 +35,8 @@ public class CwwAchieveBar : MonoBehaviour {
 	}
 	
 	public void UpdateBar( float progress, int threshold) {
-		progress = Mathf.Clamp( progress, 0f, (float)threshold);
-		percent = progress / (float)threshold;
+		progress = Mathf.Clamp( progress, 0f, threshold);
+		percent = progress / threshold;
 		iTween.ScaleTo( bar.gameObject, 
                    new Vector3( barScale.x * percent, barScale.y, barScale.z), 0.5f);
 	}

@@ -753,15 +753,15 @@ public class CwwCarScene : CwwMenuScene {
 			
 			switch ( CoreSetting._carClass[CoreSetting.curCar])
 			{
-				case (int) 'S' :
+				case 'S' :
 				_upgradePriceText[i].SetNum(CoreSetting.priceS[CoreSetting.upgradeLvPow[CoreSetting.curCar]]);
 				break;
 				
-				case (int) 'A' :
+				case 'A' :
 				_upgradePriceText[i].SetNum(CoreSetting.priceA[CoreSetting.upgradeLvPow[CoreSetting.curCar]]);
 				break;
 				
-				case (int) 'B' :
+				case 'B' :
 				_upgradePriceText[i].SetNum(CoreSetting.priceB[CoreSetting.upgradeLvPow[CoreSetting.curCar]]);
 				break;
 			}
@@ -795,15 +795,15 @@ public class CwwCarScene : CwwMenuScene {
 			
 			switch ( CoreSetting._carClass[CoreSetting.curCar])
 			{
-				case (int) 'S' :
+				case 'S' :
 				_upgradePriceText[i].SetNum(CoreSetting.priceS[CoreSetting.upgradeLvSpeed[CoreSetting.curCar]]);
 				break;
 				
-				case (int) 'A' :
+				case 'A' :
 				_upgradePriceText[i].SetNum(CoreSetting.priceA[CoreSetting.upgradeLvSpeed[CoreSetting.curCar]]);
 				break;
 				
-				case (int) 'B' :
+				case 'B' :
 				_upgradePriceText[i].SetNum(CoreSetting.priceB[CoreSetting.upgradeLvSpeed[CoreSetting.curCar]]);
 				break;
 			}
@@ -837,15 +837,15 @@ public class CwwCarScene : CwwMenuScene {
 			
 			switch ( CoreSetting._carClass[CoreSetting.curCar])
 			{
-				case (int) 'S' :
+				case 'S' :
 				_upgradePriceText[i].SetNum(CoreSetting.priceS[CoreSetting.upgradeLvFuel[CoreSetting.curCar]]);
 				break;
 				
-				case (int) 'A' :
+				case 'A' :
 				_upgradePriceText[i].SetNum(CoreSetting.priceA[CoreSetting.upgradeLvFuel[CoreSetting.curCar]]);
 				break;
 				
-				case (int) 'B' :
+				case 'B' :
 				_upgradePriceText[i].SetNum(CoreSetting.priceB[CoreSetting.upgradeLvFuel[CoreSetting.curCar]]);
 				break;
 			}
@@ -879,15 +879,15 @@ public class CwwCarScene : CwwMenuScene {
 			
 			switch ( CoreSetting._carClass[CoreSetting.curCar])
 			{
-				case (int) 'S' :
+				case 'S' :
 				_upgradePriceText[i].SetNum(CoreSetting.priceS[CoreSetting.upgradeLvControl[CoreSetting.curCar]]);
 				break;
 				
-				case (int) 'A' :
+				case 'A' :
 				_upgradePriceText[i].SetNum(CoreSetting.priceA[CoreSetting.upgradeLvControl[CoreSetting.curCar]]);
 				break;
 				
-				case (int) 'B' :
+				case 'B' :
 				_upgradePriceText[i].SetNum(CoreSetting.priceB[CoreSetting.upgradeLvControl[CoreSetting.curCar]]);
 				break;
 			}

@@ -58,7 +58,7 @@ public class CwwItemBox : CwwItem {
 			else if (pr > 45 && pr <= 53) {
 				// With no picks counted, 0/0 gives NaN, the comparison is false, and the pick
 				// stands.
-				if (_chance[1] < (float)_count[1] / (float)Sum(_count)) {
+				if (_chance[1] < (float)_count[1] / Sum(_count)) {
 					pr = 100;
 					continue;
 				}
@@ -67,7 +67,7 @@ public class CwwItemBox : CwwItem {
 				_game._fxCtrlr.PlayFx ("FxMagnet");
 			}
 			else if (pr > 53 && pr <= 68) {
-				if (_chance[2] < (float)_count[2] / (float)Sum(_count)) {
+				if (_chance[2] < (float)_count[2] / Sum(_count)) {
 					pr = 40;
 					continue;
 				}
@@ -76,7 +76,7 @@ public class CwwItemBox : CwwItem {
 				_game._fxCtrlr.PlayFx ("FxHiding");
 			}
 			else if (pr > 68 && pr <= 93) {
-				if (_chance[3] < (float)_count[3] / (float)Sum(_count)) {
+				if (_chance[3] < (float)_count[3] / Sum(_count)) {
 					pr = 60;
 					continue;
 				}
@@ -86,7 +86,7 @@ public class CwwItemBox : CwwItem {
 			else {
 				// While bumpers remain, this branch grants nothing.
 				if (_player._bumperCount <= 0) {
-					if (_chance[4] < (float)_count[4] / (float)Sum(_count)) {
+					if (_chance[4] < (float)_count[4] / Sum(_count)) {
 						pr = 1;
 						continue;
 					}

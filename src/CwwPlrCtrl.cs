@@ -297,11 +297,11 @@ public class CwwPlrCtrl : UniCache
 		}
 		_headDir.transform.position = new Vector3(_carPos, 0f, _car._joint.transform.position.z + 9f);
 		_car.trans.rotation = Quaternion.Lerp(_car.trans.rotation, _looker.transform.rotation, 22f * Time.deltaTime);
-		if ((double)_hitTime > 0.0)
+		if (_hitTime > 0f)
 		{
 			_hitTime -= Time.deltaTime;
 		}
-		if ((double)_invincible > 0.0)
+		if (_invincible > 0f)
 		{
 			_invincible -= Time.deltaTime;
 		}
@@ -312,13 +312,13 @@ public class CwwPlrCtrl : UniCache
 			state = State.Jump;
 		}
 		_bounceAmt = Vector3.Lerp(_bounceAmt, Vector3.zero, 4f * Time.deltaTime);
-		if ((double)_strikerTime > 0.0)
+		if (_strikerTime > 0f)
 		{
 			_strikerTime -= Time.deltaTime;
 		}
-		if ((double)_strikerTime <= 0.0 && !_isHiding)
+		if (_strikerTime <= 0f && !_isHiding)
 		{
-			if ((double)_turboSpeed > 0.0)
+			if (_turboSpeed > 0f)
 			{
 				_turboSpeed -= 10f * Time.deltaTime;
 			}
@@ -395,7 +395,7 @@ public class CwwPlrCtrl : UniCache
 	{
 		while (state == State.Normal)
 		{
-			if ((double)_hitTime > 0.0)
+			if (_hitTime > 0f)
 			{
 				if (!_isBot)
 				{
@@ -412,7 +412,7 @@ public class CwwPlrCtrl : UniCache
 				{
 					touch = Input.touches[i];
 					PauseHandler(touch);
-					if (touch.position.y >= (float)Screen.height * 0.8f)
+					if (touch.position.y >= Screen.height * 0.8f)
 					{
 						continue;
 					}
@@ -433,18 +433,18 @@ public class CwwPlrCtrl : UniCache
 					}
 				}
 			}
-			if ((double)_rayDelay > 0.0)
+			if (_rayDelay > 0f)
 			{
 				_rayDelay -= Time.deltaTime;
 			}
-			if ((double)_strikerTime <= 0.0 && !_isHiding)
+			if (_strikerTime <= 0f && !_isHiding)
 			{
 				LookAhead();
 			}
 			SpeedControl();
 			UpdatePos();
 			FuelCheck();
-			if (_isBot && (double)_botTime < 0.0)
+			if (_isBot && _botTime < 0f)
 			{
 				state = State.TransIntoCar;
 				_botTime = 30f;
@@ -498,7 +498,7 @@ public class CwwPlrCtrl : UniCache
 	{
 		_game._voicePool.voice[6].Play(3f);
 		_game._sfxPool.PlayOnce(27);
-		_hidingTime = 10f + (float)CoreSetting.itemLv[2];
+		_hidingTime = 10f + CoreSetting.itemLv[2];
 		PlayAnimation("Hidin");
 		_isHiding = true;
 		_game._skillIcon.Push(2, _hidingTime);
@@ -510,7 +510,7 @@ public class CwwPlrCtrl : UniCache
 				{
 					touch = Input.touches[k];
 					PauseHandler(touch);
-					if (touch.position.y >= (float)Screen.height * 0.8f)
+					if (touch.position.y >= Screen.height * 0.8f)
 					{
 						continue;
 					}
@@ -533,7 +533,7 @@ public class CwwPlrCtrl : UniCache
 			_turboSpeed -= 10f * Time.deltaTime;
 			_turboSpeed = Mathf.Clamp(_turboSpeed, 0f, 50f);
 			_hidingTime -= Time.deltaTime;
-			if ((double)_hidingTime <= 0.0)
+			if (_hidingTime <= 0f)
 			{
 				state = State.Normal;
 				_game._skillIcon.Flush(2);
@@ -562,7 +562,7 @@ public class CwwPlrCtrl : UniCache
 		}
 		while (state == State.Invisible)
 		{
-			if ((double)_hitTime > 0.0)
+			if (_hitTime > 0f)
 			{
 				PlayAnimation("Hit", true);
 			}
@@ -576,7 +576,7 @@ public class CwwPlrCtrl : UniCache
 				{
 					touch = Input.touches[l];
 					PauseHandler(touch);
-					if (touch.position.y >= (float)Screen.height * 0.8f)
+					if (touch.position.y >= Screen.height * 0.8f)
 					{
 						continue;
 					}
@@ -598,7 +598,7 @@ public class CwwPlrCtrl : UniCache
 				}
 			}
 			titanTime -= Time.deltaTime;
-			if ((double)titanTime <= 0.0)
+			if (titanTime <= 0f)
 			{
 				state = State.Normal;
 			}
@@ -711,7 +711,7 @@ public class CwwPlrCtrl : UniCache
 		while (state == State.Dying)
 		{
 			time -= Time.deltaTime;
-			if ((double)_hitTime > 0.0)
+			if (_hitTime > 0f)
 			{
 				PlayAnimation("Hit", true);
 			}
@@ -725,7 +725,7 @@ public class CwwPlrCtrl : UniCache
 				{
 					touch = Input.touches[i];
 					PauseHandler(touch);
-					if (touch.position.y >= (float)Screen.height * 0.8f)
+					if (touch.position.y >= Screen.height * 0.8f)
 					{
 						continue;
 					}
@@ -746,11 +746,11 @@ public class CwwPlrCtrl : UniCache
 					}
 				}
 			}
-			if ((double)_rayDelay > 0.0)
+			if (_rayDelay > 0f)
 			{
 				_rayDelay -= Time.deltaTime;
 			}
-			if ((double)_strikerTime <= 0.0 && !_isHiding)
+			if (_strikerTime <= 0f && !_isHiding)
 			{
 				LookAhead();
 			}
@@ -759,7 +759,7 @@ public class CwwPlrCtrl : UniCache
 			{
 				_normalSpeed = Mathf.Lerp(_normalSpeed, 0f, Time.deltaTime);
 			}
-			if ((double)_game._speed < (double)deadTreshold && time < 0f)
+			if (_game._speed < deadTreshold && time < 0f)
 			{
 				state = State.Dead;
 				Debug.Log("Dead");
@@ -825,7 +825,7 @@ public class CwwPlrCtrl : UniCache
 				{
 					touch = Input.touches[i];
 					PauseHandler(touch);
-					if (touch.position.y >= (float)Screen.height * 0.8f)
+					if (touch.position.y >= Screen.height * 0.8f)
 					{
 						continue;
 					}
@@ -877,7 +877,7 @@ public class CwwPlrCtrl : UniCache
 				{
 					touch = Input.touches[i];
 					PauseHandler(touch);
-					if (touch.position.y >= (float)Screen.height * 0.8f)
+					if (touch.position.y >= Screen.height * 0.8f)
 					{
 						continue;
 					}
@@ -906,7 +906,7 @@ public class CwwPlrCtrl : UniCache
 	{
 		_game._voicePool.voice[14 + Random.Range(0, 3)].Play(3f);
 		_game._sfxPool.PlayStriker();
-		float time = 5f + (float)CoreSetting.itemLv[0] * timeGain;
+		float time = 5f + CoreSetting.itemLv[0] * timeGain;
 		_strikerTime = time;
 		UpdateInvinvible(time);
 		_fxStriker.SetPosition(_car._fxStrikerPos);
@@ -943,7 +943,7 @@ public class CwwPlrCtrl : UniCache
 			UpdateInvinvible(_strikerTime);
 			_normalSpeed += 75f * Time.deltaTime;
 			_turboSpeed -= 50f * Time.deltaTime;
-			_turboSpeed = ((!((double)_turboSpeed > 0.0)) ? 0f : _turboSpeed);
+			_turboSpeed = ((!(_turboSpeed > 0f)) ? 0f : _turboSpeed);
 			yield return 0;
 		}
 		_strikerTime = 0f;
@@ -970,7 +970,7 @@ public class CwwPlrCtrl : UniCache
 	{
 		_game._voicePool.voice[11].Play(3f);
 		float t = 0f;
-		float time = 10f + (float)CoreSetting.itemLv[3] * timeGain;
+		float time = 10f + CoreSetting.itemLv[3] * timeGain;
 		_magnetOn = true;
 		_fxMagnet.SetActive(true);
 		_fxMagnet.animation.Play("Magnet Animation");
@@ -1006,7 +1006,7 @@ public class CwwPlrCtrl : UniCache
 	{
 		_game._voicePool.voice[6].Play(3f);
 		_game._sfxPool.PlayOnce(27);
-		float time = 7f + (float)CoreSetting.itemLv[1] * timeGain;
+		float time = 7f + CoreSetting.itemLv[1] * timeGain;
 		_game._skillIcon.Push(7, time);
 		_isHiding = true;
 		if (_car.isBot)
@@ -1016,8 +1016,7 @@ public class CwwPlrCtrl : UniCache
 		}
 		else
 		{
-			GameObject[] mesh = _car._mesh;
-			foreach (GameObject gameObject in mesh)
+			foreach (GameObject gameObject in _car._mesh)
 			{
 				mats = gameObject.renderer.materials;
 				for (int i = 0; i < gameObject.renderer.materials.Length; i++)
@@ -1027,7 +1026,7 @@ public class CwwPlrCtrl : UniCache
 				gameObject.renderer.materials = mats;
 			}
 		}
-		while ((double)time > 0.0)
+		while (time > 0f)
 		{
 			time -= Time.deltaTime;
 			_turboSpeed -= 10f * Time.deltaTime;
@@ -1193,7 +1192,7 @@ public class CwwPlrCtrl : UniCache
 		while (!done)
 		{
 			_botTime -= Time.deltaTime;
-			if ((double)_botTime < 0.0 && state == State.Normal && !_isHiding)
+			if (_botTime < 0f && state == State.Normal && !_isHiding)
 			{
 				state = State.TransIntoCar;
 				done = true;
@@ -1403,14 +1402,14 @@ public class CwwPlrCtrl : UniCache
 
 	public void LookAhead()
 	{
-		if (!((double)_invincible > 0.0) && _bumperCount == 0 && !((double)_strikerTime > 0.0))
+		if (!(_invincible > 0f) && _bumperCount == 0 && !(_strikerTime > 0f))
 		{
 			ray = new Ray(GetPosition() + Vector3.up * 0.5f, Vector3.forward);
 			hit = default(RaycastHit);
 			if (Physics.Raycast(ray, out hit, 3f, 524288))
 			{
 				_frontD = hit.distance;
-				if (_rayDelay <= 0f && hit.distance < _frontThreshold && (bool)hit.collider.gameObject.GetComponent<CwwTrigger>())
+				if (_rayDelay <= 0f && hit.distance < _frontThreshold && hit.collider.gameObject.GetComponent<CwwTrigger>())
 				{
 					hit.collider.gameObject.GetComponent<CwwTrigger>().BackHit();
 					_rayDelay = 1f;
@@ -1421,10 +1420,9 @@ public class CwwPlrCtrl : UniCache
 
 	private void JumpHandler(Touch touch)
 	{
-		float num = 10f;
 		if (touch.deltaPosition.normalized.y > 0.77f)
 		{
-			swipeUp += num * (touch.deltaPosition.y / (float)Screen.height);
+			swipeUp += 10f * (touch.deltaPosition.y / Screen.height);
 		}
 	}
 
@@ -1433,7 +1431,7 @@ public class CwwPlrCtrl : UniCache
 		switch (touch.phase)
 		{
 		case TouchPhase.Began:
-			if (touch.position.y >= (float)Screen.height * 0.8f && touch.position.x <= (float)Screen.width * 0.2f)
+			if (touch.position.y >= Screen.height * 0.8f && touch.position.x <= Screen.width * 0.2f)
 			{
 				_btPause.Activate();
 			}
@@ -1474,7 +1472,7 @@ public class CwwPlrCtrl : UniCache
 	{
 		if ((double)Time.timeScale > 0.1)
 		{
-			_carPos = touch.position.x / (float)Screen.width * 2f * touchAdj - touchAdj;
+			_carPos = touch.position.x / Screen.width * 2f * touchAdj - touchAdj;
 		}
 	}
 
@@ -1524,7 +1522,7 @@ public class CwwPlrCtrl : UniCache
 
 	public bool IsInvincible()
 	{
-		if ((double)_invincible > 0.0)
+		if (_invincible > 0f)
 		{
 			return true;
 		}

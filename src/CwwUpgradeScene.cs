@@ -62,7 +62,7 @@ public class CwwUpgradeScene : CwwMenuScene {
   }
   private void UpdateParam() {
     for(int i = 0;i < _bar.Length;i++) {
-      iTween.ScaleTo( _bar[i], new Vector3( (float)CoreSetting.itemLv[i] / 10f, 1f , 1.208594f), 1f);
+      iTween.ScaleTo( _bar[i], new Vector3( CoreSetting.itemLv[i] / 10f, 1f , 1.208594f), 1f);
       if(CoreSetting.itemLv[i] < 10) {
         _maxBtn[i].SetActive(false);
         _upgradeBtn[i].Show();

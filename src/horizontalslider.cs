@@ -58,10 +58,10 @@ public class HorizontalSlider : UniCache
 						case TouchPhase.Began:	
 							// Converts a pixel swipe to world units. Example: 100 px on a 1000 px
 							// wide screen with width3d 10 moves 1 unit per frame.
-							dPos = ((float)touch.deltaPosition.x / Screen.width) * width3d;
+							dPos = (touch.deltaPosition.x / Screen.width) * width3d;
 							break;
 						case TouchPhase.Moved:
-							dPos = ((float)touch.deltaPosition.x / Screen.width) * width3d;
+							dPos = (touch.deltaPosition.x / Screen.width) * width3d;
 							break;
 						case TouchPhase.Stationary:
 							break;
