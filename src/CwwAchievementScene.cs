@@ -73,7 +73,7 @@ public class CwwAchievementScene : CwwMenuScene {
 		}
 		StartCoroutine(LoadShowcase());
 		switch(r) {
-		case 0:
+		case S.Pop:
 			carController.SetState(0);
 			carController.SetPos( 5);
 			waiting = false;

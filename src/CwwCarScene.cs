@@ -132,7 +132,7 @@ public class CwwCarScene : CwwMenuScene {
 		UpdateCarPrice();
 		switch ( r)
 		{
-			case 0 :
+			case S.Pop :
 				
 				sel0 = 0;
 				sel3 = 0;

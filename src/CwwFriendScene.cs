@@ -12,7 +12,7 @@ public class CwwFriendScene : CwwMenuScene
 		_setting.SetActive (true);
 		_moneyBar.Hide ();
 		switch(r){
-		case 0:  
+		case S.Pop:  
 			carController.SetPos(0);
 			break;
 		}

@@ -24,7 +24,7 @@ public class CwwHomeScene : CwwMenuScene
 		_moneyBar.Hide ();
 		switch(r){
 		// Starts on the friends tab, matching the "Friend0" button state.
-		case 0:  
+		case S.Pop:  
 			// sel0の初期化
 			sel0 = 0;
 			// 画像の変更 Friend

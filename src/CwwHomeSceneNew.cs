@@ -62,7 +62,7 @@ public CwwRankBox[]   _friendRankBar;
     }
     Log.Push("===========================");
 		switch(r) {
-		case 0:
+		case S.Pop:
       daily.SetActive(false);
 			sel0 = 0;
 			CoreSetting.Load();

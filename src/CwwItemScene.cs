@@ -48,7 +48,7 @@ public class CwwItemScene : CwwMenuScene
 		_moneyBar.Show ();
 		_wheelBar.Hide ();
 		switch(r){
-		case 0:  
+		case S.Pop:  
 			// sel0の初期化
 			sel0 = 0;
 			carPos = 0;

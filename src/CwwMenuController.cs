@@ -101,25 +101,25 @@ public class CwwMenuController : UnityEngine.MonoBehaviour
 		switch (s)
 		{
 		case "Home":
-			_menuScene[0].Init(0);
+			_menuScene[0].Init(S.Pop);
 			break;
 		case "Ranking":
-			_menuScene[1].Init(0);
+			_menuScene[1].Init(S.Pop);
 			break;
 		case "ItemShop":
-			_menuScene[2].Init(0);
+			_menuScene[2].Init(S.Pop);
 			break;
 		case "CarShop":
-			_menuScene[3].Init(0);
+			_menuScene[3].Init(S.Pop);
 			break;
 		case "UpgradeItem":
-			_menuScene[4].Init(0);
+			_menuScene[4].Init(S.Pop);
 			break;
 		case "Achievement":
-			_menuScene[5].Init(0);
+			_menuScene[5].Init(S.Pop);
 			break;
 		case "Setting":
-			_menuScene[6].Init(0);
+			_menuScene[6].Init(S.Pop);
 			break;
 		}
 	}
@@ -203,6 +203,6 @@ public class CwwMenuController : UnityEngine.MonoBehaviour
 				target = i;
 			}
 		}
-		_menuScene[target].Init(0);
+		_menuScene[target].Init(S.Pop);
 	}
 }

@@ -1406,7 +1406,7 @@ public class CwwPlrCtrl : UniCache
 		{
 			ray = new Ray(GetPosition() + Vector3.up * 0.5f, Vector3.forward);
 			hit = default(RaycastHit);
-			if (Physics.Raycast(ray, out hit, 3f, 524288))
+			if (Physics.Raycast(ray, out hit, 3f, 1 << (int)Layer.SceneLayer.ENEMY))
 			{
 				_frontD = hit.distance;
 				if (_rayDelay <= 0f && hit.distance < _frontThreshold && hit.collider.gameObject.GetComponent<CwwTrigger>())

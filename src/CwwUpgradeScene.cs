@@ -22,7 +22,7 @@ public class CwwUpgradeScene : CwwMenuScene {
     _wheelBar.Hide();
     base.Init(r);
     switch(r) {
-    case 0:
+    case S.Pop:
       carController.SetState(0);
       carController.SetPos(0);
       CoreSetting.Load();

@@ -98,7 +98,7 @@ public class VelvelinItemShopNew : CwwMenuScene
 
         switch (r)
         {
-            case 0: // shop main
+            case S.Pop: // shop main
                 if (defaultSpecial > 0 || Tutorial.tutorialStep < 10)
                 {
                     sel0 = 0;
