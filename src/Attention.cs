@@ -11,7 +11,7 @@ public class Attention : MonoBehaviour
 		// Stopping first keeps repeated calls from stacking shake loops.
 		StopAllCoroutines();
 		stop = false;
-		StartCoroutine(Deeda());
+		StartCoroutine(ShakeLoop());
     }
 	
     public void Stop()
@@ -19,7 +19,7 @@ public class Attention : MonoBehaviour
 		stop = true;
     }
 
-    IEnumerator Deeda()
+    IEnumerator ShakeLoop()
     {
 		while(!stop)
 		{

@@ -435,7 +435,6 @@ public static class CoreSetting {
 	}
 
 	static int firstTime;
-	static System.Collections.Generic.Dictionary<string, int> il;
 
 	public static void IfRunFirstTime(){
 		// A missing key reads as 0, so a fresh install takes the first branch.

@@ -183,34 +183,34 @@ public class CwwEnemy0 : CwwEnemy
     public override void ActivateOn(CwwPlrCtrl _player)
     {
 
-        string _y = "[????L][????i????][????k????][????e????] ";
-        int num = 1;
+        string clipName = "[????L][????i????][????k????][????e????] ";
+        int side = 1;
         float bias = 0;
-        // With bias 0, num stays 1 only when the car is exactly level with the player's joint, and
+        // With bias 0, side stays 1 only when the car is exactly level with the player's joint, and
         // in that case _sideSpeed is left unchanged.
         if ((trans.position.x - _player._car._joint.transform.position.x) > bias)	// 車(因為車變換位置)在右側時
         {
-            num = 2;
+            side = 2;
         }
         else if ((trans.position.x - _player._car._joint.transform.position.x) < bias)	// 車(因為車變換位置)在左側時
         {
-            num = 0;
+            side = 0;
         }
-        switch (num)
+        switch (side)
         {
             case 0:
                 _sideSpeed = -15;	// 往左[-]邊移動
-                _y = "MidLeft";	// 中間左側移動
+                clipName = "MidLeft";	// 中間左側移動
                 break;
             case 1:
-                _y = "MidLeft";	// 中間左側移動
+                clipName = "MidLeft";	// 中間左側移動
                 break;
             case 2:
                 _sideSpeed = 15;	// 往右[+]邊移動
-                _y = "MidRight";	// 中間右側移動
+                clipName = "MidRight";	// 中間右側移動
                 break;
         }
-        animation.Play(_y);
+        animation.Play(clipName);
     }
 
 

@@ -49,7 +49,7 @@ public class CwwMenuController : UnityEngine.MonoBehaviour
 		}
 	}
 	// Request a random upgrade
-	private System.Collections.IEnumerator ssss()
+	private System.Collections.IEnumerator UpgradeRandom()
 	{
 		int itemId = 8;
 		string hash = CwwLib.Cww.Md5Sum("50" + itemId + CwwLib.Cww.secretKey);

@@ -169,8 +169,6 @@ public class CwwPlrCtrl : UniCache
 
 	public GameObject _refuel1;
 
-	private static Dictionary<string, int> kj;
-
 	private void Awake()
 	{
 		Cache();
@@ -178,9 +176,9 @@ public class CwwPlrCtrl : UniCache
 
 	private void Start()
 	{
-		GameObject gameObject = (GameObject)Object.Instantiate(_cars[CoreSetting.curCar], Vector3.zero, Quaternion.identity);
-		gameObject.transform.parent = trans;
-		_car = gameObject.GetComponent<VelvelinCar>();
+		GameObject carObject = (GameObject)Object.Instantiate(_cars[CoreSetting.curCar], Vector3.zero, Quaternion.identity);
+		carObject.transform.parent = trans;
+		_car = carObject.GetComponent<VelvelinCar>();
 		_jointPos._parent = _car._joint;
 		_jointPos._targetScale = _car.gameObject;
 		_lookerScript._pos = _car._joint.transform;
@@ -1016,14 +1014,14 @@ public class CwwPlrCtrl : UniCache
 		}
 		else
 		{
-			foreach (GameObject gameObject in _car._mesh)
+			foreach (GameObject meshObject in _car._mesh)
 			{
-				mats = gameObject.renderer.materials;
-				for (int i = 0; i < gameObject.renderer.materials.Length; i++)
+				mats = meshObject.renderer.materials;
+				for (int i = 0; i < meshObject.renderer.materials.Length; i++)
 				{
 					mats[i] = _car._invisibleShader;
 				}
-				gameObject.renderer.materials = mats;
+				meshObject.renderer.materials = mats;
 			}
 		}
 		while (time > 0f)

@@ -215,9 +215,9 @@ public class CwwTrigger : UniCache
     {
         if (!isFriend)
         {
-            tmpss = PoolManager.Pools["fxPool"].Spawn(_game._fx.hit[UnityEngine.Random.Range(0, _game._fx.hit.Length)].transform);
-            tmpss.position = _game._fx.fxPos.position;
-            PoolManager.Pools["fxPool"].Despawn(tmpss, 1f);
+            fxHitTmp = PoolManager.Pools["fxPool"].Spawn(_game._fx.hit[UnityEngine.Random.Range(0, _game._fx.hit.Length)].transform);
+            fxHitTmp.position = _game._fx.fxPos.position;
+            PoolManager.Pools["fxPool"].Despawn(fxHitTmp, 1f);
             if (_player._buffaloCount > 0)
             {
                 if (_buffaloDelay <= 0f)
@@ -282,7 +282,7 @@ public class CwwTrigger : UniCache
     }
 
 
-    private Transform tmpss;
+    private Transform fxHitTmp;
     private Transform fxBreakTmp;
     private Transform fxTmp;
 

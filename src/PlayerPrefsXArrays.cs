@@ -75,11 +75,11 @@ public static partial class PlayerPrefsX
 			// throws.
 			string[] stringArray = PlayerPrefs.GetString(key).Split("|"[0]);
 			
-			bool[] floatArray = new bool[stringArray.Length];
+			bool[] boolArray = new bool[stringArray.Length];
 			for (int i = 0; i < stringArray.Length; ++i)
-				floatArray[i] = Convert.ToBoolean(stringArray[i]);
+				boolArray[i] = Convert.ToBoolean(stringArray[i]);
 			
-			return floatArray;
+			return boolArray;
 		}
 		
 		return new bool[0];
@@ -167,14 +167,14 @@ public static partial class PlayerPrefsX
 			return GetIntArray(key);
 		}
 		
-		int[] floatArray = new int[defaultSize];
+		int[] intArray = new int[defaultSize];
 		for (int i = 0; i < defaultSize; ++i)
 		{
-			floatArray[i] = defaultValue;
+			intArray[i] = defaultValue;
 		}
 		
 		
-		return floatArray;
+		return intArray;
 	}
 	
 	//---------
@@ -318,13 +318,13 @@ public static partial class PlayerPrefsX
 			return PlayerPrefs.GetString(key).Split(separator);
 		}
 		
-		string[] floatArray = new string[defaultSize];
+		string[] stringArray = new string[defaultSize];
 		for (int i = 0; i < defaultSize; ++i)
 		{
-			floatArray[i] = defaultValue;
+			stringArray[i] = defaultValue;
 		}
 		
-		return floatArray;
+		return stringArray;
 	}
 	
 	
